@@ -23,6 +23,14 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         private int instance = 0;
         protected static Type homeEnergyType;
 
+        /// <summary>
+        /// Numbers of the application settings.
+        /// </summary>
+        public enum Setting
+        {
+            Language = 0,
+        }
+
         public LVHomeEnergy(LVHomeEnergyModule homeEnergyModule, string uri, string ahMainWnd, int index)
             : base((IFactory)Activator.GetObject(typeof(IFactory), uri), ahMainWnd)
         {

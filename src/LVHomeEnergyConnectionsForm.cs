@@ -5,6 +5,7 @@ using System.ComponentModel;
 
 using RaltaLia.Localization;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using LVEmsHomeEnergy = RaltaLia.LVDacEms.LVEmsCommon.LVEmsHomeEnergy;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Settings;
 
@@ -105,10 +106,10 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             // below leave the current picture unchanged.
             switch ((LVEmsHomeEnergy.FunctionType)settings["HomeEnergyType"].Value)
             {
-                case LVEmsHomeEnergy.FunctionType.StandAlone:
+                case LVEmsHomeEnergy.FunctionType.StandAloneInverter:
                     // Every network other than 120 V 60 Hz single-phase falls through to the
                     // alternate diagram.
-                    if (acNetwork == LVEmsGlobal.ACNetwork.Line120VAC60HzSinglePhase)
+                    if (acNetwork == LVEmsGlobal.ACNetwork.Net_120V_60Hz)
                         Picture = Resources.Translation.Images.Single_Phase_Stand_Alone_Inverter_Facade;
                     else
                         Picture = Resources.Translation.Images.Single_Phase_Stand_Alone_Inverter_50_Facade;
@@ -116,22 +117,22 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
                     break;
 
-                case LVEmsHomeEnergy.FunctionType.GridTied:
-                    if (acNetwork == LVEmsGlobal.ACNetwork.Line120VAC60HzSinglePhase)
+                case LVEmsHomeEnergy.FunctionType.GridTiedInverter:
+                    if (acNetwork == LVEmsGlobal.ACNetwork.Net_120V_60Hz)
                         Picture = Resources.Translation.Images.Single_Phase_Grid_Tied_Inverter_Facade;
                     else
                         Picture = Resources.Translation.Images.Single_Phase_Grid_Tied_Inverter_220_Facade;
                     break;
 
-                case LVEmsHomeEnergy.FunctionType.SolarPowerInverter:
-                    if (acNetwork == LVEmsGlobal.ACNetwork.Line120VAC60HzSinglePhase)
+                case LVEmsHomeEnergy.FunctionType.MPPTLowFrequency:
+                    if (acNetwork == LVEmsGlobal.ACNetwork.Net_120V_60Hz)
                         Picture = Resources.Translation.Images.Solar_Power_Inverter_LF_Facade;
                     else
                         Picture = Resources.Translation.Images.Solar_Power_Inverter_LF_220_Facade;
                     break;
 
-                case LVEmsHomeEnergy.FunctionType.SolarWindPowerInverter:
-                    if (acNetwork == LVEmsGlobal.ACNetwork.Line120VAC60HzSinglePhase)
+                case LVEmsHomeEnergy.FunctionType.MPPTHighFrequency:
+                    if (acNetwork == LVEmsGlobal.ACNetwork.Net_120V_60Hz)
                         Picture = Resources.Translation.Images.Solar_Wind_Power_Inverter_HF_Facade;
                     else
                         Picture = Resources.Translation.Images.Solar_Wind_Power_Inverter_HF_220_Facade;

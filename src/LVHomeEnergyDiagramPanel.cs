@@ -1,5 +1,6 @@
 using System;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using LVEmsHomeEnergy = RaltaLia.LVDacEms.LVEmsCommon.LVEmsHomeEnergy;
 using System.Windows.Forms;
 using RaltaLia.Settings;
 using RaltaLia.Windows.GuiComponents;
@@ -54,9 +55,9 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     "ShowConnections", "Text");
                 switch ((LVEmsHomeEnergy.FunctionType)settings["HomeEnergyType"].Value)
                 {
-                    case LVEmsHomeEnergy.FunctionType.SINGLE_PHASE_STAND_ALONE_INVERTER:
-                        if (acNetwork == LVEmsGlobal.ACNetwork.NETWORK_120VAC_60HZ ||
-                            acNetwork == LVEmsGlobal.ACNetwork.NETWORK_100VAC_50HZ)
+                    case LVEmsHomeEnergy.FunctionType.StandAloneInverter:
+                        if (acNetwork == LVEmsGlobal.ACNetwork.Net_120V_60Hz ||
+                            acNetwork == LVEmsGlobal.ACNetwork.Net_100V_50Hz)
                         {
                             this.Diagram =
                                      Images.Single_Phase_Stand_Alone_Inverter;
@@ -69,8 +70,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         LVThreadSafe.SetPropertyFromResKey(labelBigTitle, stringsType,
                             "TitleStandAloneInverter", "Text");
                         return;
-                    case LVEmsHomeEnergy.FunctionType.SINGLE_PHASE_GRID_TIED_INVERTER:
-                        if (acNetwork == LVEmsGlobal.ACNetwork.NETWORK_120VAC_60HZ)
+                    case LVEmsHomeEnergy.FunctionType.GridTiedInverter:
+                        if (acNetwork == LVEmsGlobal.ACNetwork.Net_120V_60Hz)
                         {
                             this.Diagram =
                                 Images.Single_Phase_Grid_Tied_Inverter;
@@ -83,10 +84,10 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         LVThreadSafe.SetPropertyFromResKey(labelBigTitle, stringsType,
                             "TitleGridTiedInverter", "Text");
                         return;
-                    case LVEmsHomeEnergy.FunctionType.SOLAR_PHOTOVOLTAIC_POWER_INVERTER_LF:
-                        if (acNetwork == LVEmsGlobal.ACNetwork.NETWORK_120VAC_60HZ)
+                    case LVEmsHomeEnergy.FunctionType.MPPTLowFrequency:
+                        if (acNetwork == LVEmsGlobal.ACNetwork.Net_120V_60Hz)
                         {
-                            if (mptType == LVEmsHomeEnergy.MPPTrackerEnum.DIODE_MPP_TRACKING_EMULATOR)
+                            if (mptType == LVEmsHomeEnergy.MPPTrackerEnum.CurrentConstant)
                             {
                                 this.Diagram =
                                 Images.Solar_Power_Inverter_LF_MPP_Off;
@@ -99,7 +100,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         }
                         else
                         {
-                            if (mptType == LVEmsHomeEnergy.MPPTrackerEnum.DIODE_MPP_TRACKING_EMULATOR)
+                            if (mptType == LVEmsHomeEnergy.MPPTrackerEnum.CurrentConstant)
                             {
                                 this.Diagram =
                                 Images.Solar_Power_Inverter_LF_220_MPP_Off;
@@ -113,8 +114,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                        LVThreadSafe.SetPropertyFromResKey(labelBigTitle, stringsType,
                             "TitleSolarPowerInverterLF", "Text");
                         return;
-                    case LVEmsHomeEnergy.FunctionType.SOLAR_PHOTOVOLTAIC_POWER_WIND_POWER_INVERTER_HF:
-                        if (acNetwork == LVEmsGlobal.ACNetwork.NETWORK_120VAC_60HZ)
+                    case LVEmsHomeEnergy.FunctionType.MPPTHighFrequency:
+                        if (acNetwork == LVEmsGlobal.ACNetwork.Net_120V_60Hz)
                         {
                             this.Diagram =
                             Images.Solar_Wind_Power_Inverter_HF;
@@ -138,7 +139,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             Type stringsType = typeof(Strings);
             UpdateDiagram();
             LVThreadSafe.SetPropertyFromResKey(buttonShowConnections, stringsType,
-                "buttonShowConnections", "Text");
+                "ShowConnections", "Text");
             base.OnTranslate(paramSender, paramEvent);
         }
 

@@ -59,7 +59,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     LVLanguage.SetLanguage(language);
 
                     //Sets settings
-                    LVHomeEnergy.GetApp().Settings[(int)LVHomeEnergyApp.Setting.Language].Value = language;
+                    LVHomeEnergy.GetApp().Settings[(int)LVHomeEnergy.Setting.Language].Value = language;
                 }
             }
         }

@@ -330,8 +330,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             // the meters unchanged.
             switch (function)
             {
-                case FunctionType.DCDC:
-                    if ((int)data[0] == (int)FunctionType.DCDC)
+                case FunctionType.StandAloneInverter:
+                    if ((int)data[0] == (int)FunctionType.StandAloneInverter)
                     {
                         // The module sends values scaled by 10; for example a raw 455 shows as
                         // 45.5.
@@ -365,8 +365,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         DisplayMeter3();
                     }
                     break;
-                case FunctionType.INV:
-                    if ((int)data[0] == (int)FunctionType.INV)
+                case FunctionType.GridTiedInverter:
+                    if ((int)data[0] == (int)FunctionType.GridTiedInverter)
                     {
                         meter1Data[0] = (float)data[1] / 10.0F; // Output Voltage
                         meter1Data[1] = (float)data[2] / 10.0F; // Output Frequency
@@ -375,8 +375,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         DisplayMeter2();
                     }
                     break;
-                case FunctionType.SOLAR:
-                    if ((int)data[0] == (int)FunctionType.SOLAR)
+                case FunctionType.MPPTLowFrequency:
+                    if ((int)data[0] == (int)FunctionType.MPPTLowFrequency)
                     {
                         // Voltage uses offset 800 and scale 10, current offset 800 and scale 100;
                         // raw 1300 and 1300 give 50.0 V and 5.00 A, so the power is 250.0 W.
@@ -411,7 +411,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
                         // The voltage window check only runs while the module is running with
                         // MPPT2.
-                        if ( mppt == MPPTrackerEnum.MPPT2 && 
+                        if ( mppt == MPPTrackerEnum.CurrentConstant && 
                             (StartStopStatus)moduleForm.SettingsHomeEnergy["StartStop"].Value != StartStopStatus.Stop)
                         {
                             // A reading of exactly 0 is treated as no input and never counts as
@@ -448,7 +448,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         
                         // With MPPT3 the LED follows data[4] directly and is both set and cleared
                         // on every frame.
-                        if (mppt == MPPTrackerEnum.MPPT3)
+                        if (mppt == MPPTrackerEnum.MaximumPowerLF)
                         {
                             if (data[4] != 0)
                             {
@@ -469,8 +469,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     }
                     break;
 
-                case FunctionType.BIDIR:
-                    if ((int)data[0] == (int)FunctionType.BIDIR)
+                case FunctionType.MPPTHighFrequency:
+                    if ((int)data[0] == (int)FunctionType.MPPTHighFrequency)
                     {
                         meter1Data[0] = ((float)data[1] - 800.0F) / 10.0F; // Input Voltage
                         meter2Data[0] = ((float)data[2] - 800.0F) / 100.0F; // Input Current
@@ -570,12 +570,12 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             FunctionType function = (FunctionType)moduleForm.SettingsHomeEnergy["HomeEnergyType"].Value;
             switch (function)
             {
-                case FunctionType.DCDC:
+                case FunctionType.StandAloneInverter:
                     moduleForm.SettingsHomeEnergy["DCBusVoltageCmd"].Value = (float)this.firstKnobButton.Value;
                     break;
-                case FunctionType.INV:
-                case FunctionType.SOLAR:
-                case FunctionType.BIDIR:
+                case FunctionType.GridTiedInverter:
+                case FunctionType.MPPTLowFrequency:
+                case FunctionType.MPPTHighFrequency:
                     moduleForm.SettingsHomeEnergy["ActiveCurrentCommand"].Value = (float)this.firstKnobButton.Value;
                     break;
                 default:
@@ -591,12 +591,12 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             FunctionType function = (FunctionType)moduleForm.SettingsHomeEnergy["HomeEnergyType"].Value;
             switch (function)
             {
-                case FunctionType.INV:
+                case FunctionType.GridTiedInverter:
                     moduleForm.SettingsHomeEnergy["ReactiveCurrentCommand"].Value = (float)this.secondKnobButton.Value;
                     break;
-                case FunctionType.DCDC:
-                case FunctionType.SOLAR:
-                case FunctionType.BIDIR:
+                case FunctionType.StandAloneInverter:
+                case FunctionType.MPPTLowFrequency:
+                case FunctionType.MPPTHighFrequency:
                     break;
                 default:
                     break;
@@ -652,7 +652,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.buttonStartStop.Checked = (StartStopStatus)moduleForm.SettingsHomeEnergy["StartStop"].Value == StartStopStatus.Start; //For Change the Checked ON/OFF.
                     // Starting in DCDC mode clears the LED that a previous status bit may have
                     // latched on.
-                    if (((StartStopStatus)args.Setting.Value == StartStopStatus.Start) && (horiztype == FunctionType.DCDC))
+                    if (((StartStopStatus)args.Setting.Value == StartStopStatus.Start) && (horiztype == FunctionType.StandAloneInverter))
                     {
                         this.pictureBoxLedOff.Visible = true;
                         this.pictureBoxLedOn.Visible = false;
@@ -705,7 +705,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
             // In SOLAR mode meter4 is the energy meter; its Start and Reset buttons zero the
             // stored value of the current mode, which restarts the accumulation.
-            if (function == FunctionType.SOLAR)
+            if (function == FunctionType.MPPTLowFrequency)
             {
                 if (e.ButtonType == ButtonTypeEnum.Start || e.ButtonType == ButtonTypeEnum.Reset)
                 {
@@ -738,7 +738,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             FunctionType function = (FunctionType)moduleForm.SettingsHomeEnergy["HomeEnergyType"].Value;
             double value = meter3Data[this.meter3.Modes.GetCurrentModeInt()];
-            if (function == FunctionType.DCDC)
+            if (function == FunctionType.StandAloneInverter)
             {
                 // In DCDC mode meter3 is the battery voltage; it is shown as a warning at or below
                 // the minimum voltage plus 1.2, for example at or below 43.2 with a minimum of 42.
@@ -782,18 +782,18 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
             switch (function)
             {
-                case FunctionType.DCDC:
+                case FunctionType.StandAloneInverter:
                     this.labelLed.Visible = true;
                     this.pictureBoxLedOff.Visible = true;
                     break;
-                case FunctionType.SOLAR:
-                    if (mppt == MPPTrackerEnum.MPPT3) // MPPT3 is the mode for Searching the MPP
+                case FunctionType.MPPTLowFrequency:
+                    if (mppt == MPPTrackerEnum.MaximumPowerLF) // MPPT3 is the mode for Searching the MPP
                     {
                         this.labelLed.Visible = true;
                         this.pictureBoxLedOff.Visible = true;
                     }
                     break;
-                case FunctionType.BIDIR:
+                case FunctionType.MPPTHighFrequency:
                     this.labelLed.Visible = true;
                     this.pictureBoxLedOff.Visible = true;
                     break;
@@ -812,7 +812,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             LVThreadSafe.SetPropertyFromResKey(this.firstKnobGrpBox, resClass, "ActiveCurrentCommand", "Text", null);
             LVThreadSafe.SetPropertyFromResKey(this.secondKnobGrpBox, resClass, "ReactiveCurrentCommand", "Text", null);
             
-            if (function == FunctionType.SOLAR || function == FunctionType.BIDIR)
+            if (function == FunctionType.MPPTLowFrequency || function == FunctionType.MPPTHighFrequency)
             {
                 // The LED text is the MPPT searching label for SOLAR and BIDIR, and the overload
                 // label otherwise.
@@ -839,12 +839,12 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             FunctionType function = (FunctionType)moduleForm.SettingsHomeEnergy["HomeEnergyType"].Value;
             switch (function)
             {
-                case FunctionType.DCDC:
+                case FunctionType.StandAloneInverter:
                     this.metersGroupBox.Width = 375;
                     this.metersGroupBox.Height = 170;
                     this.metersGroupBox.Visible = true;
                     
-                    this.meter1.MeterType = new LVMeterType("DutyCycle", 0, new LVHomeEnergyDutyCycleFunction(FunctionType.DCDC));
+                    this.meter1.MeterType = new LVMeterType("DutyCycle", 0, new LVHomeEnergyDutyCycleFunction(FunctionType.StandAloneInverter));
                     this.meter1.Precision = "#0";
                     LVThreadSafe.SetPropertyFromResKey(this.meter1, resClass, "DutyCycle", "Description", null);                 
                     this.meter1.Modes.CurrentModeIndex = 0;
@@ -865,12 +865,12 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.meter3.Visible = true;
                     break;
 
-                case FunctionType.INV:
+                case FunctionType.GridTiedInverter:
                     this.metersGroupBox.Width = 252;
                     this.metersGroupBox.Height = 170;
                     this.metersGroupBox.Visible = true;
 
-                    this.meter1.MeterType = new LVMeterType("DutyCycle", 0, new LVHomeEnergyDutyCycleFunction(FunctionType.INV));
+                    this.meter1.MeterType = new LVMeterType("DutyCycle", 0, new LVHomeEnergyDutyCycleFunction(FunctionType.GridTiedInverter));
                     this.meter1.Precision = "#0";
                     LVThreadSafe.SetPropertyFromResKey(this.meter1, resClass, "DutyCycle", "Description", null);
                     this.meter1.Modes.CurrentModeIndex = 0;
@@ -884,7 +884,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.meter2.Visible = true;
                     break;
 
-                case FunctionType.SOLAR:
+                case FunctionType.MPPTLowFrequency:
                     this.metersGroupBox.Width = 498;
                     this.metersGroupBox.Height = 170;
                     this.metersGroupBox.Visible = true;
@@ -892,24 +892,21 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.meter1.MeterType = new LVMeterType("Input Voltage", 0, new LVHomeEnergyVoltageFunction(VoltageModeSel.DC));
                     this.meter1.Precision = "#0.0";
                     LVThreadSafe.SetPropertyFromResKey(this.meter1, resClass, "InputVoltage", "Description", null);
-                    // In SOLAR and BIDIR the voltage, current and power meters open in mode 1,
-                    // which SetMeterData never fills, so they show 0 until the user changes to
-                    // mode 0.
-                    this.meter1.Modes.CurrentModeIndex = 1;
+                    this.meter1.Modes.CurrentModeIndex = 0;
                     meter1.UpdateMode();
                     this.meter1.Visible = true;
 
                     this.meter2.MeterType = new LVMeterType("Input Current", 0, new LVHomeEnergyCurrentFunction(CurrentModeSel.DC));
                     this.meter2.Precision = "#0.00";
                     LVThreadSafe.SetPropertyFromResKey(this.meter2, resClass, "InputCurrent", "Description", null);
-                    this.meter2.Modes.CurrentModeIndex = 1;
+                    this.meter2.Modes.CurrentModeIndex = 0;
                     meter2.UpdateMode();
                     this.meter2.Visible = true;
 
                     this.meter3.MeterType = new LVMeterType("Input Power", 0, new LVHomeEnergyPowerFunction());
                     this.meter3.Precision = "#0.0";
                     LVThreadSafe.SetPropertyFromResKey(this.meter3, resClass, "InputPower", "Description", null);
-                    this.meter3.Modes.CurrentModeIndex = 1;
+                    this.meter3.Modes.CurrentModeIndex = 0;
                     meter3.UpdateMode();
                     this.meter3.Visible = true;
 
@@ -923,7 +920,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.meter4.Visible = true;
                     break;
 
-                case FunctionType.BIDIR:
+                case FunctionType.MPPTHighFrequency:
                     this.metersGroupBox.Width = 621;
                     this.metersGroupBox.Height = 170;
                     this.metersGroupBox.Visible = true;
@@ -931,25 +928,25 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.meter1.MeterType = new LVMeterType("Input Voltage", 0, new LVHomeEnergyVoltageFunction(VoltageModeSel.DC));
                     this.meter1.Precision = "#0.0";
                     LVThreadSafe.SetPropertyFromResKey(this.meter1, resClass, "InputVoltage", "Description", null);
-                    this.meter1.Modes.CurrentModeIndex = 1;
+                    this.meter1.Modes.CurrentModeIndex = 0;
                     meter1.UpdateMode();
                     this.meter1.Visible = true;
 
                     this.meter2.MeterType = new LVMeterType("Input Current", 0, new LVHomeEnergyCurrentFunction(CurrentModeSel.DC));
                     this.meter2.Precision = "#0.00";
                     LVThreadSafe.SetPropertyFromResKey(this.meter2, resClass, "InputCurrent", "Description", null);
-                    this.meter2.Modes.CurrentModeIndex = 1;
+                    this.meter2.Modes.CurrentModeIndex = 0;
                     meter2.UpdateMode();
                     this.meter2.Visible = true;
 
                     this.meter3.MeterType = new LVMeterType("Input Power", 0, new LVHomeEnergyPowerFunction());
                     this.meter3.Precision = "#0.0";
                     LVThreadSafe.SetPropertyFromResKey(this.meter3, resClass, "InputPower", "Description", null);
-                    this.meter3.Modes.CurrentModeIndex = 1;
+                    this.meter3.Modes.CurrentModeIndex = 0;
                     meter3.UpdateMode();
                     this.meter3.Visible = true;
 
-                    this.meter4.MeterType = new LVMeterType("DutyCycle", 0, new LVHomeEnergyDutyCycleFunction(FunctionType.BIDIR));
+                    this.meter4.MeterType = new LVMeterType("DutyCycle", 0, new LVHomeEnergyDutyCycleFunction(FunctionType.MPPTHighFrequency));
                     this.meter4.Precision = "#0";
                     LVThreadSafe.SetPropertyFromResKey(this.meter4, resClass, "Q7Q8DutyCycle", "Description", null);
                     this.meter4.Modes.CurrentModeIndex = 0;
@@ -959,7 +956,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.meter5.MeterType = new LVMeterType("DCBusVoltage", 0, new LVHomeEnergyVoltageFunction(VoltageModeSel.DC));
                     this.meter5.Precision = "#0.0";
                     LVThreadSafe.SetPropertyFromResKey(this.meter5, resClass, "DCBusVoltage", "Description", null);
-                    this.meter5.Modes.CurrentModeIndex = 1;
+                    this.meter5.Modes.CurrentModeIndex = 0;
                     meter5.UpdateMode();
                     this.meter5.Visible = true;
                     break;

@@ -4,6 +4,7 @@ using RaltaLia;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Instruments.LVHomeEnergy.Resources.Translation;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using LVEmsHomeEnergy = RaltaLia.LVDacEms.LVEmsCommon.LVEmsHomeEnergy;
 
 namespace RaltaLia.Instruments.LVHomeEnergy
 {
@@ -23,16 +24,16 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             {
                 // Only this case passes 1 as the second AddFunction argument; the other duty-cycle
                 // cases pass 0.
-                case LVEmsHomeEnergy.FunctionType.SingleStage_DC_AC_Power_Inverter_50_60_Hz:
+                case LVEmsHomeEnergy.FunctionType.StandAloneInverter:
                     AddFunction("D", 1, new MeterModeDutyCycleQ4());
                     CurrentFunctionIndex = 0;
                     break;
-                case LVEmsHomeEnergy.FunctionType.SingleStage_DC_AC_Power_Inverter_50_60_Hz_Facade:
+                case LVEmsHomeEnergy.FunctionType.GridTiedInverter:
                     // The facade variant shows both Q1 and Q4 modes in one function.
                     AddFunction("D", 0, new MeterModeDutyCycleQ1Q4());
                     CurrentFunctionIndex = 0;
                     break;
-                case LVEmsHomeEnergy.FunctionType.Solar_Wind_Power_Inverter_HF_Facade:
+                case LVEmsHomeEnergy.FunctionType.MPPTHighFrequency:
                     AddFunction("D", 0, new MeterModeDutyCycleQ7());
                     CurrentFunctionIndex = 0;
                     break;

@@ -64,7 +64,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 		{
 			// The form receives the parent window handle so it can relate to the data acquisition
 			// manager window.
-			Controls.Add(new LVHomeEnergyModuleForm(mParentWindow));
+			moduleForm = new LVHomeEnergyModuleForm(mParentWindow);
+			Controls.Add(moduleForm);
 			return 0;
 		}
 
@@ -107,8 +108,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 		{
 			get 
 			{
-                // moduleForm is never assigned in this class; Initialize adds a new form to
-                // Controls without storing it, so this field stays null unless set elsewhere.
                 return moduleForm.HomeEnergySettingsPanel;
 			}
 		}

@@ -336,7 +336,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [ReadOnly(false), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true), Browsable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 2, "FctBoosChopper", "SettingQ4", null), TypeConverter(typeof(EnumerationConverter))]
+        [ReadOnly(false), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true), Browsable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 2, "FctBoostChopper", "SettingQ4", null), TypeConverter(typeof(EnumerationConverter))]
         public LVEmsCommon.LVEmsHomeEnergy.QState Q4
         {
             get

@@ -20,6 +20,7 @@ using RaltaLia.Settings;
 using RaltaLia.Windows.GuiComponents;
 using RaltaLia.Windows.Forms;
 using RaltaLia.LVDacEms.LVEmsCommon;
+using LVEmsHomeEnergy = RaltaLia.LVDacEms.LVEmsCommon.LVEmsHomeEnergy;
 using RaltaLia.Localization;
 // ----------------------
 using RaltaLia.Instruments.LVHomeEnergy.Resources.Translation;
@@ -143,7 +144,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
             Type returnType = typeof(RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings);
 
-            LVThreadSafe.SetPropertyFromResKey(this, returnType, "LKEY_102", "Text", null);
+            LVThreadSafe.SetPropertyFromResKey(this, returnType, "LKEY_120", "Text", null);
             this.settings.UpdateHelp();
         }
 
@@ -592,10 +593,10 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             {
                 case "HomeEnergyType":
 
-                    if ((LVEmsHomeEnergy.FunctionType)this.settings["HomeEnergyType"].Value == LVEmsHomeEnergy.FunctionType.BatteryCapacityTest||
-                        (LVEmsHomeEnergy.FunctionType)this.settings["HomeEnergyType"].Value == LVEmsHomeEnergy.FunctionType.SolarSimulator||
-                        (LVEmsHomeEnergy.FunctionType)this.settings["HomeEnergyType"].Value == LVEmsHomeEnergy.FunctionType.UPSOperation||
-                        (LVEmsHomeEnergy.FunctionType)this.settings["HomeEnergyType"].Value == LVEmsHomeEnergy.FunctionType.InverterOperation)
+                    if ((LVEmsHomeEnergy.FunctionType)this.settings["HomeEnergyType"].Value == LVEmsHomeEnergy.FunctionType.StandAloneInverter||
+                        (LVEmsHomeEnergy.FunctionType)this.settings["HomeEnergyType"].Value == LVEmsHomeEnergy.FunctionType.GridTiedInverter||
+                        (LVEmsHomeEnergy.FunctionType)this.settings["HomeEnergyType"].Value == LVEmsHomeEnergy.FunctionType.MPPTLowFrequency||
+                        (LVEmsHomeEnergy.FunctionType)this.settings["HomeEnergyType"].Value == LVEmsHomeEnergy.FunctionType.MPPTHighFrequency)
                     {
                         this.viewRefreshMenu.Enabled = true;
                         this.viewContinuousRefreshMenu.Enabled = true;
@@ -618,7 +619,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
         /// <summary>
         /// Builds the settings grid docked on the right, 390 px wide. It then selects
-        /// BatteryCapacityTest, which fires OnSettingsChanged and enables refresh, and finally
+        /// StandAloneInverter, which fires OnSettingsChanged and enables refresh, and finally
         /// pushes every setting to the module.
         /// </summary>
         protected override void Initialize()
@@ -631,7 +632,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             this.dockPanel.DockRightPortion = 390;
 
             this.homeEnergyGraphic.Activate();
-            this.SettingsHomeEnergy["HomeEnergyType"].Value = LVEmsHomeEnergy.FunctionType.BatteryCapacityTest;
+            this.SettingsHomeEnergy["HomeEnergyType"].Value = LVEmsHomeEnergy.FunctionType.StandAloneInverter;
 
             this.SettingsHomeEnergy.WriteAllSettings();
         }
