@@ -59,21 +59,27 @@ namespace LVDacEmsAcq
             Process process = this.Launch(exe, clientPort);
             this.Connect(clientPort);
             Print(USAGE);
+            new Thread(this.ReadCommands) { IsBackground = true }.Start();
+            process.WaitForExit();
+            Print("instrument ended");
+            return 0;
+        }
+
+        /// <summary>
+        /// Typed commands, until quit or the end of the input; quit closes the instrument.
+        /// </summary>
+        private void ReadCommands()
+        {
             for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())
             {
                 if (line.Trim() == "quit")
                 {
-                    break;
+                    this.Post(delegate { this.proxy.Close(); });
+                    return;
                 }
                 string[] words = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 this.Post(delegate { this.Command(words); });
             }
-            if (!process.HasExited)
-            {
-                this.Post(delegate { this.proxy.Close(); });
-            }
-            process.WaitForExit();
-            return 0;
         }
 
         /// <summary>
@@ -87,12 +93,6 @@ namespace LVDacEmsAcq
             ProcessStartInfo start = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\" " + arguments : arguments);
             start.UseShellExecute = false;
             Process process = Process.Start(start);
-            process.EnableRaisingEvents = true;
-            process.Exited += delegate
-            {
-                Print("instrument ended");
-                Environment.Exit(0);
-            };
             Print("started " + exe + " " + arguments);
             return process;
         }
