@@ -1075,12 +1075,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             base["Ki"].Visible = false;
             base["FFCoeffCosCommand"].Visible = false;
             base["FFCoeffSinCommand"].Visible = false;
-            base["Q1"].Visible = false;
-            base["Q2"].Visible = false;
-            base["Q3"].Visible = false;
-            base["Q4"].Visible = false;
-            base["Q5"].Visible = false;
-            base["Q6"].Visible = false;
             base["DCBusVoltageCmd"].Visible = false;
             base["DCVoltageKp"].Visible = false;
             base["DCVoltageKi"].Visible = false;

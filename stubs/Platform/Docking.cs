@@ -193,6 +193,8 @@ namespace WeifenLuo.WinFormsUI.Docking
             close.Dock = DockStyle.Right;
             close.Width = 20;
             close.FlatStyle = FlatStyle.Flat;
+            close.ForeColor = SystemColors.ControlText;
+            close.BackColor = SystemColors.Control;
             close.Click += delegate { content.RequestClose(); };
             this.caption.Dock = DockStyle.Top;
             this.caption.Height = 20;

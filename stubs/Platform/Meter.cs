@@ -306,7 +306,7 @@ namespace RaltaLia.Windows.Forms
             using (Brush back = new SolidBrush(warning ? Color.Orange : Color.Black))
             using (Brush digits = new SolidBrush(warning ? Color.Black : Color.Lime))
             using (Font small = new Font(this.Font.FontFamily, 7.5f))
-            using (Font large = new Font(FontFamily.GenericMonospace, 14f, FontStyle.Bold))
+            using (Font large = new Font(FontFamily.GenericMonospace, 11f, FontStyle.Bold))
             {
                 Rectangle display = new Rectangle(3, 30, area.Width - 6, 32);
                 g.DrawString(this.meterName + ": " + this.description, small, SystemBrushes.ControlText,
@@ -315,7 +315,7 @@ namespace RaltaLia.Windows.Forms
                 StringFormat right = new StringFormat();
                 right.Alignment = StringAlignment.Far;
                 right.LineAlignment = StringAlignment.Center;
-                g.DrawString(this.value.ToString(this.precision) + " " + unit, large, digits, display, right);
+                g.DrawString(this.value.ToString(this.precision) + " " + unit, large, digits, new RectangleF(display.X, display.Y, display.Width - 6, display.Height), right);
             }
         }
 
