@@ -62,9 +62,15 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
             ui.Start();
             Assert.True(loaded.WaitOne(60000), "the main window did not open");
             this.uiThread = ui;
+            this.StartupWrites = this.TakeWrites();
         }
 
         public AcqFactory Factory { get; private set; }
+
+        /// <summary>
+        /// What reached the module while the program started.
+        /// </summary>
+        public List<string> StartupWrites { get; private set; }
 
         public DaiModule Dai { get; private set; }
 
@@ -94,6 +100,27 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
                 this.Form.BeginInvoke((MethodInvoker)this.Form.Close);
             }
             this.uiThread.Join(30000);
+        }
+
+        /// <summary>
+        /// Chooses the function in the grid, stopped, with the module's input ranges right for it.
+        /// </summary>
+        public void SelectFunction(RaltaLia.LVDacEms.LVEmsCommon.LVEmsHomeEnergy.FunctionType function)
+        {
+            this.Dai.ApplyRangeSelection((LVEmsGlobal.RangeSelection)(int)function);
+            this.Ui(delegate
+            {
+                this.Form.SettingsHomeEnergy.SetDAIClosed();
+                System.ComponentModel.TypeDescriptor.GetProperties(this.Settings)["HomeEnergyType"].SetValue(this.Settings, function);
+            });
+        }
+
+        /// <summary>
+        /// A click of the user on the control, on the UI thread.
+        /// </summary>
+        public void Click(Control control)
+        {
+            this.Ui(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty }));
         }
 
         /// <summary>

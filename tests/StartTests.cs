@@ -21,9 +21,9 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
             Assert.Equal("Serial #9063-1001 Connected", status);
             Assert.Equal("Home Energy", this.app.Ui(() => this.app.Form.Text));
             Assert.False(this.app.Ui(() => this.app.Form.HomeEnergySettingsPanel.IsHidden));
-            Assert.True(this.app.Dai.Opened);
-            Assert.Equal(RaltaLia.LVDacEms.LVEmsCommon.LVEmsHomeEnergy.FunctionType.StandAloneInverter, this.app.Dai.Function);
-            Assert.Equal(200f, this.app.Dai.DCBusVoltageCmd);
+            Assert.Contains("DAI 0: OpenHomeEnergy", this.app.StartupWrites);
+            Assert.Contains("DAI 0: HomeEnergyType StandAloneInverter", this.app.StartupWrites);
+            Assert.Contains("DAI 0: DCBusVoltageCmd 200", this.app.StartupWrites);
         }
     }
 }

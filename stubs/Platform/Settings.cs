@@ -401,8 +401,11 @@ namespace RaltaLia.Settings
             }
             set
             {
-                this.visible = value;
-                this.owner.OnRefreshNotification();
+                if (this.visible != value)
+                {
+                    this.visible = value;
+                    this.owner.OnRefreshNotification();
+                }
             }
         }
 
@@ -414,8 +417,11 @@ namespace RaltaLia.Settings
             }
             set
             {
-                this.readOnly = value;
-                this.owner.OnRefreshNotification();
+                if (this.readOnly != value)
+                {
+                    this.readOnly = value;
+                    this.owner.OnRefreshNotification();
+                }
             }
         }
 
@@ -604,9 +610,20 @@ namespace RaltaLia.Settings
             this.modifier.Value = this.modifier.DefaultValue;
         }
 
+        /// <summary>
+        /// A refused value is reported to the user and leaves the setting as it was.
+        /// </summary>
         public override void SetValue(object component, object value)
         {
-            this.modifier.Value = value;
+            try
+            {
+                this.modifier.Value = value;
+            }
+            catch (ArgumentOutOfRangeException e)
+            {
+                System.Windows.Forms.MessageBox.Show(e.Message.Split('\n')[0], this.modifier.DisplayName,
+                    System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+            }
         }
 
         public override bool ShouldSerializeValue(object component)
