@@ -183,6 +183,7 @@ namespace RaltaLia.Windows.Forms
         private string precision = "#0.0";
         private double value;
         private DisplayState displayState;
+        private bool resettable;
 
         public event MeterSettingChangedHandler MeterSettingChanged;
 
@@ -280,7 +281,8 @@ namespace RaltaLia.Windows.Forms
             }
             this.modeBox.Enabled = modes != null && modes.Count > 1;
             this.modeBox.SelectedIndexChanged += new EventHandler(this.OnModeSelected);
-            this.resetButton.Visible = this.meterType != null && this.meterType.Function.CurrentKey == ENERGY_KEY;
+            this.resettable = this.meterType != null && this.meterType.Function.CurrentKey == ENERGY_KEY;
+            this.resetButton.Visible = this.resettable;
             this.LayoutButtons();
             this.Invalidate();
         }
@@ -323,7 +325,7 @@ namespace RaltaLia.Windows.Forms
         {
             int top = this.ClientSize.Height - 26;
             int width = this.ClientSize.Width - 6;
-            if (this.resetButton.Visible)
+            if (this.resettable)
             {
                 this.resetButton.SetBounds(this.ClientSize.Width - 51, top - 1, 48, 23);
                 width -= 51;
