@@ -124,6 +124,14 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
         }
 
         /// <summary>
+        /// The form proxy as the manager takes it from the instrument's factory.
+        /// </summary>
+        public IWindowsFormProxy Proxy()
+        {
+            return (IWindowsFormProxy)new LVHomeEnergyFactory().CreateInstance(typeof(IWindowsFormProxy), null);
+        }
+
+        /// <summary>
         /// Runs on the UI thread.
         /// </summary>
         public void Ui(MethodInvoker action)
