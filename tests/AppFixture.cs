@@ -104,15 +104,22 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
 
         /// <summary>
         /// Chooses the function in the grid, stopped, with the module's input ranges right for it.
+        /// A new function waits for the range check's next pass, so that a pass begun with the
+        /// former function cannot stop the converter afterwards.
         /// </summary>
         public void SelectFunction(RaltaLia.LVDacEms.LVEmsCommon.LVEmsHomeEnergy.FunctionType function)
         {
+            bool changed = !function.Equals(this.Ui(() => this.Settings["HomeEnergyType"].Value));
             this.Dai.ApplyRangeSelection((LVEmsGlobal.RangeSelection)(int)function);
             this.Ui(delegate
             {
                 this.Form.SettingsHomeEnergy.SetDAIClosed();
                 System.ComponentModel.TypeDescriptor.GetProperties(this.Settings)["HomeEnergyType"].SetValue(this.Settings, function);
             });
+            if (changed)
+            {
+                Thread.Sleep(1100);
+            }
         }
 
         /// <summary>
@@ -208,12 +215,23 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
             }
         }
 
+        /// <summary>
+        /// The open windows; none when another thread changes the list meanwhile (the next tick
+        /// sees them).
+        /// </summary>
         private static IEnumerable<Form> GetOpenForms()
         {
             List<Form> forms = new List<Form>();
-            foreach (Form form in Application.OpenForms)
+            try
             {
-                forms.Add(form);
+                foreach (Form form in Application.OpenForms)
+                {
+                    forms.Add(form);
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                forms.Clear();
             }
             return forms;
         }

@@ -188,27 +188,30 @@ namespace WeifenLuo.WinFormsUI.Docking
 
         public DockPane(DockContent content, DockPanelSkin skin)
         {
+            Panel header = new Panel();
             Button close = new Button();
             close.Text = "x";
             close.Dock = DockStyle.Right;
             close.Width = 20;
             close.FlatStyle = FlatStyle.Flat;
-            close.ForeColor = SystemColors.ControlText;
-            close.BackColor = SystemColors.Control;
+            close.Padding = new Padding(0);
+            close.Font = new Font(FontFamily.GenericSansSerif, 7f);
             close.Click += delegate { content.RequestClose(); };
-            this.caption.Dock = DockStyle.Top;
-            this.caption.Height = 20;
+            this.caption.Dock = DockStyle.Fill;
             this.caption.TextAlign = ContentAlignment.MiddleLeft;
-            this.caption.BackColor = SystemColors.GradientActiveCaption;
+            header.Dock = DockStyle.Top;
+            header.Height = 20;
+            header.BackColor = SystemColors.GradientActiveCaption;
             if (skin != null && skin.DockPaneStripSkin != null && skin.DockPaneStripSkin.ToolWindowGradient != null
                 && skin.DockPaneStripSkin.ToolWindowGradient.ActiveCaptionGradient != null)
             {
-                this.caption.BackColor = skin.DockPaneStripSkin.ToolWindowGradient.ActiveCaptionGradient.StartColor;
+                header.BackColor = skin.DockPaneStripSkin.ToolWindowGradient.ActiveCaptionGradient.StartColor;
                 this.caption.ForeColor = skin.DockPaneStripSkin.ToolWindowGradient.ActiveCaptionGradient.TextColor;
             }
-            this.caption.Controls.Add(close);
+            header.Controls.Add(this.caption);
+            header.Controls.Add(close);
             this.Controls.Add(content);
-            this.Controls.Add(this.caption);
+            this.Controls.Add(header);
             content.Pane = this;
             this.Caption = content.TabText;
         }
