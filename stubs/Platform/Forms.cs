@@ -252,11 +252,15 @@ namespace RaltaLia.Windows.Forms
     /// </summary>
     public class LVPropertyGrid : PropertyGrid
     {
+        private int splitter = -1;
+
         /// <summary>
-        /// Puts the splitter this many pixels from the left of the grid.
+        /// Puts the splitter this many pixels from the left of the grid, now and when the grid is
+        /// laid out again.
         /// </summary>
         public void SetSpitterTo(int x)
         {
+            this.splitter = x;
             foreach (Control view in this.Controls)
             {
                 MethodInfo move = view.GetType().GetMethod("MoveSplitterTo", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
@@ -269,6 +273,15 @@ namespace RaltaLia.Windows.Forms
                 {
                     percent.SetValue(view, Math.Min(0.9, (double)x / view.Width), null);
                 }
+            }
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (this.splitter >= 0)
+            {
+                this.SetSpitterTo(this.splitter);
             }
         }
     }

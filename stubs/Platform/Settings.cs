@@ -643,10 +643,10 @@ namespace RaltaLia.Settings
     }
 
     /// <summary>
-    /// Text and float in the setting's Validation format; the wheel steps by the fine step, or the
-    /// coarse one with logarithmic, within the bounds.
+    /// Text and number in the setting's Validation format; the wheel steps by the fine step, or
+    /// the coarse one with logarithmic, within the bounds.
     /// </summary>
-    public class FloatTypeConverter : TypeConverter, IStepConverter
+    public abstract class NumberTypeConverter : TypeConverter, IStepConverter
     {
         public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
         {
@@ -657,75 +657,28 @@ namespace RaltaLia.Settings
         {
             if (value is string)
             {
-                return float.Parse(((string)value).Trim(), NumberStyles.Float, culture);
+                return this.Parse(((string)value).Trim(), culture);
             }
             return base.ConvertFrom(context, culture, value);
         }
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
-        {
-            if (destinationType == typeof(string) && value is float)
-            {
-                return ((float)value).ToString(StepConverter.FormatOf(context), culture);
-            }
-            return base.ConvertTo(context, culture, value, destinationType);
-        }
-
-        public void MouseWheel(int delta, int x, int y, bool logarithmic, SettingModifier modifier)
-        {
-            modifier.Value = (float)StepConverter.Step(Convert.ToDouble(modifier.Value), delta, logarithmic, modifier);
-        }
-    }
-
-    /// <summary>
-    /// Text and integer in the setting's Validation format; the wheel steps as for floats.
-    /// </summary>
-    public class IntTypeConverter : TypeConverter, IStepConverter
-    {
-        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
-        {
-            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
-        }
-
-        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
-        {
-            if (value is string)
-            {
-                return int.Parse(((string)value).Trim(), NumberStyles.Integer, culture);
-            }
-            return base.ConvertFrom(context, culture, value);
-        }
-
-        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
-        {
-            if (destinationType == typeof(string) && value is int)
-            {
-                return ((int)value).ToString(StepConverter.FormatOf(context), culture);
-            }
-            return base.ConvertTo(context, culture, value, destinationType);
-        }
-
-        public void MouseWheel(int delta, int x, int y, bool logarithmic, SettingModifier modifier)
-        {
-            modifier.Value = (int)Math.Round(StepConverter.Step(Convert.ToDouble(modifier.Value), delta, logarithmic, modifier));
-        }
-    }
-
-    internal class StepConverter
-    {
-        internal static string FormatOf(ITypeDescriptorContext context)
         {
             SettingPropertyDescriptor descriptor = context == null ? null : context.PropertyDescriptor as SettingPropertyDescriptor;
-            return descriptor == null ? null : descriptor.Modifier.Format;
+            if (destinationType == typeof(string) && value is IFormattable)
+            {
+                return ((IFormattable)value).ToString(descriptor == null ? null : descriptor.Modifier.Format, culture);
+            }
+            return base.ConvertTo(context, culture, value, destinationType);
         }
 
         /// <summary>
-        /// The value moved by delta steps and kept within Bottom..Up.
+        /// Moves the value by delta steps, kept within Bottom..Up.
         /// </summary>
-        internal static double Step(double value, int delta, bool logarithmic, SettingModifier modifier)
+        public void MouseWheel(int delta, int x, int y, bool logarithmic, SettingModifier modifier)
         {
             object step = logarithmic ? modifier.CoarseStep : modifier.FineStep;
-            double result = Math.Round(value + delta * Convert.ToDouble(step == null ? 1 : step), 6);
+            double result = Math.Round(Convert.ToDouble(modifier.Value) + delta * Convert.ToDouble(step == null ? 1 : step), 6);
             if (modifier.Bottom != null)
             {
                 result = Math.Max(result, Convert.ToDouble(modifier.Bottom));
@@ -734,7 +687,37 @@ namespace RaltaLia.Settings
             {
                 result = Math.Min(result, Convert.ToDouble(modifier.Up));
             }
-            return result;
+            modifier.Value = this.FromDouble(result);
+        }
+
+        protected abstract object Parse(string text, CultureInfo culture);
+
+        protected abstract object FromDouble(double value);
+    }
+
+    public class FloatTypeConverter : NumberTypeConverter
+    {
+        protected override object Parse(string text, CultureInfo culture)
+        {
+            return float.Parse(text, NumberStyles.Float, culture);
+        }
+
+        protected override object FromDouble(double value)
+        {
+            return (float)value;
+        }
+    }
+
+    public class IntTypeConverter : NumberTypeConverter
+    {
+        protected override object Parse(string text, CultureInfo culture)
+        {
+            return int.Parse(text, NumberStyles.Integer, culture);
+        }
+
+        protected override object FromDouble(double value)
+        {
+            return (int)Math.Round(value);
         }
     }
 
