@@ -18,17 +18,10 @@ namespace RaltaLia.Acq
     public abstract class LVAcqData : ICloneable
     {
         protected byte[] mData;
-        private LVAcqDataType dataType;
 
         protected LVAcqData(LVAcqDataType dataType, int nbBytes)
         {
-            this.dataType = dataType;
             this.mData = new byte[nbBytes];
-        }
-
-        public LVAcqDataType DataType
-        {
-            get { return this.dataType; }
         }
 
         public abstract object Clone();

@@ -139,18 +139,11 @@ namespace RaltaLia.Windows.Forms
 
     public class LVMeterType
     {
-        private string name;
         private LVMeterFunction function;
 
         public LVMeterType(string name, int number, LVMeterFunction function)
         {
-            this.name = name;
             this.function = function;
-        }
-
-        public string Name
-        {
-            get { return this.name; }
         }
 
         public LVMeterFunction Function
