@@ -774,6 +774,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                 // four listed functions; any other function leaves it stopped.
                 case "HomeEnergyType":
                     this.rangeTimer.Stop();
+                    this.rangeTimer.SynchronizingObject = form;
                     this.fctChanged = true;
 
                     switch ((LVEmsCommon.LVEmsHomeEnergy.FunctionType)base["HomeEnergyType"].Value)
@@ -1248,8 +1249,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         }
 
         /// <summary>
-        /// Runs on a System.Timers.Timer callback with no synchronizing object, so this runs on a
-        /// thread-pool thread and not on the form's UI thread. The timer is stopped first so that a
+        /// Runs on the form's UI thread, the timer's synchronizing object, because a pass changes
+        /// controls and may show a modal dialog. The timer is stopped first so that a
         /// slow pass cannot overlap the next tick. A pass can be slow because it reads six ranges
         /// from the controller and may wait on a modal dialog. The timer is started again at the
         /// end.
@@ -1264,9 +1265,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             LVEmsCommon.IEmsDaiController controller = (LVEmsCommon.IEmsDaiController)factory.GetMultiInstanceOf(typeof(LVEmsCommon.IEmsDaiController), this.module9063Index);
 
             this.rangeTimer.Stop();
-            // Thread-pool threads do not carry the application's UI culture. The language is set
-            // here so that the Strings lookups below return the warning text in the user's chosen
-            // language.
+            // The language is set here so that the Strings lookups below return the warning text in
+            // the user's chosen language.
             Thread.CurrentThread.CurrentUICulture = CultureInfo.CreateSpecificCulture(LVLanguage.GetLanguage());
 
             // Reads the voltage (E) and current (I) input ranges of channels 1 to 3. The chosen

@@ -49,6 +49,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         #region " Structures, énumerations "
         public delegate void SetConnectionStateThreadSafe(string sn, LVEmsGlobal.ConnectionState state);
         public delegate LVEmsGlobal.ConnectionState GetConnectionStateThreadSafe();
+        public delegate void SetACNetworkThreadSafe(LVEmsGlobal.ACNetwork network);
         #endregion
 
         #region " Variables globales "
@@ -483,10 +484,15 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
         /// <summary>
         /// Passes the AC network to the settings, the diagram and the connections window, then
-        /// repaints this form.
+        /// repaints this form. Calls from other threads are re-run on the UI thread.
         /// </summary>
         public void SetACNetwork(LVEmsGlobal.ACNetwork network)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new SetACNetworkThreadSafe(SetACNetwork), new object[] { network });
+                return;
+            }
             LVHomeEnergySettings settings = ((LVHomeEnergyModuleForm)LVHomeEnergy.GetApp().MainForm).SettingsHomeEnergy;
             settings.SetACNetwork(network);
             this.diagramPanel.SetACNetwork(network);
