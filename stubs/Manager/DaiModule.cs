@@ -37,8 +37,6 @@ namespace LVDacEmsAcq
 
         public LVEmsGlobal.ACNetwork Network { get; set; }
 
-        public bool Opened { get; private set; }
-
         public FunctionType Function { get; private set; }
 
         public bool PowerOn { get; private set; }
@@ -96,13 +94,11 @@ namespace LVDacEmsAcq
 
         public void OpenHomeEnergy()
         {
-            this.Opened = true;
             this.Write("OpenHomeEnergy", "");
         }
 
         public void CloseHomeEnergy()
         {
-            this.Opened = false;
             this.Write("CloseHomeEnergy", "");
         }
 

@@ -40,12 +40,8 @@ namespace WeifenLuo.WinFormsUI.Docking
     }
 
     #region Skin
-    public class TabGradient
+    public class TabGradient : DockPanelGradient
     {
-        public Color StartColor { get; set; }
-
-        public Color EndColor { get; set; }
-
         public Color TextColor { get; set; }
 
         public LinearGradientMode LinearGradientMode { get; set; }
