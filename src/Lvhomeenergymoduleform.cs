@@ -400,7 +400,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
             if (this.settings["OutputFrequency"].Visible == true)
             {
-                this.AddRecord(ref data, this.settings["OutputFrequency"].DisplayName, this.settings["OutputFrequency"].Value.ToString());
+                this.AddRecord(ref data, this.settings["OutputFrequency"].DisplayName, ((int)(LVHomeEnergySettings.OutputFrequencyEnum)this.settings["OutputFrequency"].Value).ToString());
             }
 
             if (this.settings["DCBusVoltageCmd"].Visible == true)

@@ -76,9 +76,14 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
         }
 
         [Fact]
-        public void MpptLowFrequency_ShowsThePanelAndAnEnergyThatGrowsAndResets()
+        public void MpptLowFrequency_ShowsThePanelAndAnEnergyThatStartsAtZeroAfterHighFrequencyGrowsAndResets()
         {
-            this.StartIn(FunctionType.MPPTLowFrequency);
+            this.app.SelectFunction(FunctionType.MPPTHighFrequency);
+            this.app.Ui(() => this.app.Settings["StartStop"].Value = StartStopStatus.Start);
+            Assert.True(AppFixture.WaitFor(() => this.app.Ui(() => this.Panel.Meter4.Value) > 1));
+            this.app.SelectFunction(FunctionType.MPPTLowFrequency);
+            Assert.Equal(0, this.app.Ui(() => this.Panel.Meter4.Value));
+            this.app.Ui(() => this.app.Settings["StartStop"].Value = StartStopStatus.Start);
 
             this.AssertMeters(50, 2, 100);
             Assert.True(AppFixture.WaitFor(() => this.app.Ui(() => this.Panel.Meter4.Value) > 0.01));

@@ -35,9 +35,12 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
         [Fact]
         public void TheDataTable_HasASettingRowAndADataRowForEachVisibleMeterAndSetting()
         {
-            string[] standAlone = this.TableNames();
+            float[] values;
+            this.proxy.SetACNetwork(LVEmsGlobal.ACNetwork.Net_120V_60Hz);
+            string[] standAlone = this.TableNames(out values);
+            Assert.Equal(60f, values[6]);
             this.app.SelectFunction(FunctionType.GridTiedInverter);
-            string[] gridTied = this.TableNames();
+            string[] gridTied = this.TableNames(out values);
 
             Assert.Equal(new[] { "H1: Duty cycle", "H2: DC bus voltage", "H3: Battery voltage", "Battery minimum voltage power",
                 "Output voltage (peak value)", "Limit the output power to 12 W when the power source or the load has its capacity limited to 12 W",
@@ -209,9 +212,9 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
         }
 
         /// <summary>
-        /// The names of the setting rows, each checked against its data row.
+        /// The names of the setting rows, each checked against its data row, and the data rows' values.
         /// </summary>
-        private string[] TableNames()
+        private string[] TableNames(out float[] values)
         {
             string instrument = "";
             string name = "";
@@ -222,6 +225,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
             Assert.Equal("LVHomeEnergy", instrument);
             Assert.Equal("Home Energy", name);
             Assert.Equal(settings.Cast<LVRecordSetting>().Select(r => r.Name), data.Cast<LVRecordData>().Select(r => r.Name));
+            values = data.Cast<LVRecordData>().Select(r => r.Value).ToArray();
             return settings.Cast<LVRecordSetting>().Select(r => r.Name).ToArray();
         }
 

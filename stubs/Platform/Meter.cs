@@ -154,8 +154,9 @@ namespace RaltaLia.Windows.Forms
 
     /// <summary>
     /// A digital meter: name, description, the value in its Precision and the unit of its current
-    /// mode, in the warning colour on DisplayState.Warning. The user picks the mode; an energy
-    /// meter (function key "W") has a Reset button. Both raise MeterSettingChanged.
+    /// mode, in the warning colour on DisplayState.Warning. A new meter type or mode starts it at 0.
+    /// The user picks the mode; an energy meter (function key "W") has a Reset button. Both raise
+    /// MeterSettingChanged.
     /// </summary>
     public class Meter : UserControl
     {
@@ -245,7 +246,7 @@ namespace RaltaLia.Windows.Forms
         public LVMeterType MeterType
         {
             get { return this.meterType; }
-            set { this.meterType = value; this.UpdateMode(); }
+            set { this.meterType = value; this.value = 0; this.UpdateMode(); }
         }
 
         /// <summary>
@@ -332,6 +333,7 @@ namespace RaltaLia.Windows.Forms
             if (modes != null && this.modeBox.SelectedIndex >= 0)
             {
                 modes.CurrentModeIndex = this.modeBox.SelectedIndex;
+                this.value = 0;
                 this.Invalidate();
                 this.RaiseMeterSettingChanged(ButtonTypeEnum.Mode);
             }
