@@ -46,10 +46,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
         public override void Dispose()
         {
-            if (Closing != null)
-            {
-                Closing(new LVInstrumentEventArgs(this));
-            }
             this.mMainForm.Closed -= new EventHandler(OnMainFormClosing);
             this.mMainForm.Load -= new EventHandler(OnMainFormLoading);
             this.module.Dispose();
@@ -199,7 +195,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     new LVHomeEnergySettings(), managerPort);
                 module.ClientPort = clientPort;
                 module.Initialize();
-                home = new LVHomeEnergy(module, args[0], args[1], Convert.ToInt32(args[4]));
+                home = new LVHomeEnergy(module, args[0], args[1], args.Length > 4 ? Convert.ToInt32(args[4]) : 0);
             }
             int moduleIndex = args.Length > 3 ? Convert.ToInt32(args[3]) : 0;
             ((LVHomeEnergyModuleForm)module.ModuleForm).SetModule9063Index(moduleIndex);

@@ -159,7 +159,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
             relay.SavingState += e => Add(events, "SavingState " + ((LVHomeEnergySerializable)e.State).HomeEnergyType);
             relay.Closing += e => Add(events, "Closing");
             string exe = Path.Combine(Path.GetDirectoryName(typeof(LVHomeEnergy).Assembly.Location), "LVHomeEnergy.exe");
-            Process process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" tcp://localhost:" + AppFixture.ManagerPort + "/LVDacEmsAcq.rem 0 9567 1 0") { UseShellExecute = false });
+            Process process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" tcp://localhost:" + AppFixture.ManagerPort + "/LVDacEmsAcq.rem 0 9567 1") { UseShellExecute = false });
             LVAppFactory factory = (LVAppFactory)Activator.GetObject(typeof(LVAppFactory), "tcp://localhost:9567/LVHomeEnergyFactory.rem");
             IInstrument instrument = null;
             IWindowsFormProxy remote = null;
@@ -194,6 +194,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
             Assert.True(process.WaitForExit(30000));
             Assert.Contains("RaltaLia.AcqInterfaces.IFactory", unknown.Message);
             Assert.Equal(new[] { "SettingsForDataTableChanged", "AskingData", "SavingState 0", "Closing" }, events.Distinct());
+            Assert.Single(events, e => e == "Closing");
             List<string> writes = this.app.TakeWrites().Where(w => w.StartsWith("DAI 1")).ToList();
             Assert.Equal("DAI 1: CloseHomeEnergy", writes.Last());
             Assert.Contains("DAI 1: Power Off", writes.Skip(writes.LastIndexOf("DAI 1: OpenHomeEnergy")));
