@@ -344,7 +344,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         meter3Data[0] = ((float)data[3] - 800.0F) / 10.0F; // Battery Voltage
                         // Any non-zero status word forces the module to Stop, but only when it is
                         // not already stopped, so the setting is not rewritten on every frame.
-                        if (data[4]!=0 && (StartStopStatus)moduleForm.SettingsHomeEnergy["StartStop"].Value != StartStopStatus.Stop)
+                        bool running = (StartStopStatus)moduleForm.SettingsHomeEnergy["StartStop"].Value != StartStopStatus.Stop;
+                        if (data[4]!=0 && running)
                         {
                             moduleForm.SettingsHomeEnergy["StartStop"].Value = StartStopStatus.Stop;
                         }
@@ -355,10 +356,9 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                             pictureBoxLedOff.Visible = false;
                             pictureBoxLedOn.Visible = true;
                         }
-                        // Bit 1 shows a modal warning; because the status also stops the module,
-                        // the warning normally appears once per fault, but it repeats for every
-                        // frame received while the bit stays set.
-                        if (((int)data[4] & 0x2) != 0) 
+                        // Bit 1 shows a modal warning once per fault: only the frame that stops
+                        // the module shows it.
+                        if (((int)data[4] & 0x2) != 0 && running) 
                             MessageBox.Show(Strings.MsgBatteryLow, Strings.MsgBatteryLowCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         DisplayMeter1();
                         DisplayMeter2();
@@ -390,8 +390,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         DateTime now = DateTime.Now;
                         long currentTime = now.Ticks;
                         // The elapsed time is measured since the previous SOLAR frame, or since
-                        // construction for the first one, so the first interval can be long and
-                        // add a large step of energy.
+                        // SOLAR was chosen for the first one.
                         double diffTime = currentTime - this.lastTime;
                         this.lastTime = currentTime; // Keep value for next loop
                         // There are 10,000,000 ticks per second; for example 250 W over 5,000,000
@@ -911,6 +910,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.meter3.Visible = true;
 
                     this.meter4.MeterType = new LVMeterType("Energy", 0, new LVHomeEnergyEnergyFunction());
+                    this.lastTime = DateTime.Now.Ticks;
                     this.meter4.Precision = "#0.0";
                     LVThreadSafe.SetPropertyFromResKey(this.meter4, resClass, "InputEnergy", "Description", null);
                     // The energy meter opens in mode 0, the mode that receives the accumulated

@@ -47,6 +47,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
             Assert.True(AppFixture.WaitFor(() => !this.app.Dai.PowerOn));
             Assert.True(AppFixture.WaitFor(() => this.app.TakeMessages().Any(m => m.Contains("Battery is under its minimum voltage"))));
             this.AssertMeters(0, 40, 40);
+            this.app.Ui(() => this.Panel.SetMeterData(new float[] { 0, 0, 8400, 1200, 2, 0, 0 }));
+            Assert.Empty(this.app.TakeMessages());
         }
 
         [Fact]
@@ -96,6 +98,15 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Tests
                 this.app.Click(this.Panel.Meter4.Controls.OfType<Button>().Single());
             });
             Assert.Equal(0, this.app.Ui(() => this.Panel.Meter4.Value));
+
+            this.app.SelectFunction(FunctionType.StandAloneInverter);
+            this.app.Dai.ApplyRangeSelection(RaltaLia.LVDacEms.LVEmsCommon.LVEmsGlobal.RangeSelection.HomeEnergyMPPTLowFrequency);
+            this.app.Ui(delegate
+            {
+                System.ComponentModel.TypeDescriptor.GetProperties(this.app.Settings)["HomeEnergyType"].SetValue(this.app.Settings, FunctionType.MPPTLowFrequency);
+                this.Panel.SetMeterData(new float[] { 2, 1300, 1300, 0, 0, 0, 0 });
+            });
+            Assert.InRange(this.app.Ui(() => this.Panel.Meter4.Value), 0, 0.01);
         }
 
         [Fact]
