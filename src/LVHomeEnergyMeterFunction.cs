@@ -56,8 +56,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             if (modeSel == VoltageModeSel.AC)
             {
-                // MeterModeVoltageAC registers its mode under the DC label, so AC and DC
-                // selections show the same mode name.
                 AddFunction("C", 0, new MeterModeVoltageAC());
                 CurrentFunctionIndex = 0;
             }
@@ -207,9 +205,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
         protected override void InitMode()
         {
-            // Despite the class name, this mode carries the DC label, the same as
-            // MeterModeVoltageDC and MeterModeVoltage.
-            AddMode(Strings.ModeDC, new MeterUnitsVoltage(), true);
+            AddMode(Strings.ModeAC, new MeterUnitsVoltage(), true);
         }
     }
 

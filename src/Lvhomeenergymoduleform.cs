@@ -573,12 +573,14 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         }
 
         /// <summary>
-        /// Only the designer components are disposed here. The timer is not part of components.
+        /// The designer components are disposed here, and the refresh timer, which is not part of
+        /// components.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
+                this.timerRefresh.Dispose();
                 if (this.components != null)
                 {
                     this.components.Dispose();
