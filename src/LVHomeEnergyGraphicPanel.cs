@@ -350,7 +350,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                             moduleForm.SettingsHomeEnergy["StartStop"].Value = StartStopStatus.Stop;
                         }
                         // Bit 0 only turns the LED on; it is turned back off when a new Start is
-                        // issued in DCDC mode, in OnSettingsChanged.
+                        // issued in stand-alone mode, in OnSettingsChanged.
                         if (((int)data[4] & 0x1) != 0) // Status bit 0 ON : Light ON
                         {
                             pictureBoxLedOff.Visible = false;
@@ -389,8 +389,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         double power = meter3Data[0];
                         DateTime now = DateTime.Now;
                         long currentTime = now.Ticks;
-                        // The elapsed time is measured since the previous SOLAR frame, or since
-                        // SOLAR was chosen for the first one.
+                        // The elapsed time is measured since the previous MPPT LF frame, or since
+                        // MPPT LF was chosen for the first one.
                         double diffTime = currentTime - this.lastTime;
                         this.lastTime = currentTime; // Keep value for next loop
                         // There are 10,000,000 ticks per second; for example 250 W over 5,000,000
@@ -409,7 +409,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         }
 
                         // The voltage window check only runs while the module is running with
-                        // MPPT2.
+                        // the constant-current tracker.
                         if ( mppt == MPPTrackerEnum.CurrentConstant && 
                             (StartStopStatus)moduleForm.SettingsHomeEnergy["StartStop"].Value != StartStopStatus.Stop)
                         {
@@ -445,8 +445,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                                 this.voltageInvalid = false;
                         }
                         
-                        // With MPPT3 the LED follows data[4] directly and is both set and cleared
-                        // on every frame.
+                        // With the MPP search the LED follows data[4] directly and is both set
+                        // and cleared on every frame.
                         if (mppt == MPPTrackerEnum.MaximumPowerLF)
                         {
                             if (data[4] != 0)
@@ -561,8 +561,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         }
 
         /// <summary>
-        /// The first knob sets the DC bus voltage command in DCDC mode and the active current
-        /// command in the other modes.
+        /// The first knob sets the DC bus voltage command in stand-alone mode and the active
+        /// current command in the other modes.
         /// </summary>
         private void OnFirstKnobButtonMovement(KnobButtonEventArgs e)
         {
@@ -583,7 +583,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         }
 
         /// <summary>
-        /// Only INV uses the second knob; in the other modes its movement is ignored.
+        /// Only grid-tied uses the second knob; in the other modes its movement is ignored.
         /// </summary>
         private void OnSecondKnobButtonMovement(KnobButtonEventArgs e)
         {
@@ -649,8 +649,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     // The button follows the setting, so stops forced by a fault in SetMeterData
                     // also uncheck it.
                     this.buttonStartStop.Checked = (StartStopStatus)moduleForm.SettingsHomeEnergy["StartStop"].Value == StartStopStatus.Start; //For Change the Checked ON/OFF.
-                    // Starting in DCDC mode clears the LED that a previous status bit may have
-                    // latched on.
+                    // Starting in stand-alone mode clears the LED that a previous status bit may
+                    // have latched on.
                     if (((StartStopStatus)args.Setting.Value == StartStopStatus.Start) && (horiztype == FunctionType.StandAloneInverter))
                     {
                         this.pictureBoxLedOff.Visible = true;
@@ -702,7 +702,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             FunctionType function = (FunctionType)moduleForm.SettingsHomeEnergy["HomeEnergyType"].Value;
 
-            // In SOLAR mode meter4 is the energy meter; its Start and Reset buttons zero the
+            // In MPPT LF mode meter4 is the energy meter; its Start and Reset buttons zero the
             // stored value of the current mode, which restarts the accumulation.
             if (function == FunctionType.MPPTLowFrequency)
             {
@@ -739,8 +739,9 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             double value = meter3Data[this.meter3.Modes.GetCurrentModeInt()];
             if (function == FunctionType.StandAloneInverter)
             {
-                // In DCDC mode meter3 is the battery voltage; it is shown as a warning at or below
-                // the minimum voltage plus 1.2, for example at or below 43.2 with a minimum of 42.
+                // In stand-alone mode meter3 is the battery voltage; it is shown as a warning
+                // at or below the minimum voltage plus 1.2, for example at or below 43.2 with a
+                // minimum of 42.
                 float minVoltage = (float)moduleForm.SettingsHomeEnergy["BatteryMinimumVoltage"].Value;
                 if (value <= minVoltage + 1.2F)
                 {
@@ -786,7 +787,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.pictureBoxLedOff.Visible = true;
                     break;
                 case FunctionType.MPPTLowFrequency:
-                    if (mppt == MPPTrackerEnum.MaximumPowerLF) // MPPT3 is the mode for Searching the MPP
+                    if (mppt == MPPTrackerEnum.MaximumPowerLF) // The mode that searches the MPP
                     {
                         this.labelLed.Visible = true;
                         this.pictureBoxLedOff.Visible = true;
@@ -813,7 +814,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             
             if (function == FunctionType.MPPTLowFrequency || function == FunctionType.MPPTHighFrequency)
             {
-                // The LED text is the MPPT searching label for SOLAR and BIDIR, and the overload
+                // The LED text is the MPPT searching label for MPPT LF and HF, and the overload
                 // label otherwise.
                 LVThreadSafe.SetPropertyFromResKey(this.labelLed, resClass, "MpptSearching", "Text", null);
             }

@@ -29,7 +29,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     CurrentFunctionIndex = 0;
                     break;
                 case LVEmsHomeEnergy.FunctionType.GridTiedInverter:
-                    // The facade variant shows both Q1 and Q4 modes in one function.
+                    // Grid-tied shows both Q1 and Q4 modes in one function.
                     AddFunction("D", 0, new MeterModeDutyCycleQ1Q4());
                     CurrentFunctionIndex = 0;
                     break;
