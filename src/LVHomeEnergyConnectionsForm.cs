@@ -36,7 +36,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 			PictureDiagram.Image = Resources.Translation.Images.Single_Phase_Stand_Alone_Inverter_Facade;
 
             //Get settings
-            settings = ((LVHomeEnergyModuleForm)((LVApp)LVHomeEnergy.GetApp()).MainForm).SettingsHomeEnergy;
+            settings = ((LVHomeEnergyModuleForm)LVHomeEnergy.GetApp().MainForm).SettingsHomeEnergy;
             // The handler stays attached for the life of the form. The diagram follows every later
             // change of the inverter mode.
             settings["HomeEnergyType"].SettingsChanged += new SettingsHandler(OnSettingsChanged);            

@@ -81,10 +81,10 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         // For channel 0, i = 3 reads bytes 12 to 15; i = 6 reads the last float,
                         // bytes 24 to 27.
                         index = i * 4 + channel * (step) * 4;
-                        *((byte*)floatPtr + 0) = mData[index + 0];
-                        *((byte*)floatPtr + 1) = mData[index + 1];
-                        *((byte*)floatPtr + 2) = mData[index + 2];
-                        *((byte*)floatPtr + 3) = mData[index + 3];
+                        *(floatPtr + 0) = mData[index + 0];
+                        *(floatPtr + 1) = mData[index + 1];
+                        *(floatPtr + 2) = mData[index + 2];
+                        *(floatPtr + 3) = mData[index + 3];
                         result.SetValue(data, i);
                     }
                 }

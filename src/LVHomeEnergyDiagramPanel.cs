@@ -46,7 +46,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             if (LVHomeEnergy.GetApp() != null)
             {
                 LVHomeEnergySettings settings = ((LVHomeEnergyModuleForm)(
-                    ((LVApp)LVHomeEnergy.GetApp()).MainForm)).
+                    LVHomeEnergy.GetApp().MainForm)).
                     SettingsHomeEnergy;
                 LVEmsHomeEnergy.MPPTrackerEnum mptType =
                     (LVEmsHomeEnergy.MPPTrackerEnum)settings["MPPTrackerType"].Value;
@@ -134,7 +134,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         public override void OnTranslate(object paramSender, EventArgs paramEvent)
         {
             LVHomeEnergySettings settings = ((LVHomeEnergyModuleForm)(
-                ((LVApp)LVHomeEnergy.GetApp()).MainForm)).
+                LVHomeEnergy.GetApp().MainForm)).
                 SettingsHomeEnergy;
             Type stringsType = typeof(Strings);
             UpdateDiagram();
@@ -173,7 +173,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         private void OnSettingsChanged(object obj, SettingEventArgs args)
         {
             LVHomeEnergyModuleForm form = (LVHomeEnergyModuleForm)
-               ((LVApp)LVHomeEnergy.GetApp()).MainForm;
+               LVHomeEnergy.GetApp().MainForm;
             UpdateDiagram();
             switch (args.Setting.Name)
             {
@@ -188,7 +188,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         private void OnLoad(object sender, EventArgs e)
         {
             settings = ((LVHomeEnergyModuleForm)(
-                ((LVApp)LVHomeEnergy.GetApp()).MainForm)).
+                LVHomeEnergy.GetApp().MainForm)).
                 SettingsHomeEnergy;
             settings["HomeEnergyType"].SettingsChanged +=
               new SettingsHandler(OnSettingsChanged);
@@ -205,8 +205,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
           int h = pictureDiagram.Height;
           int w2 = pictureDiagram.Width + e.Delta;
           int h2 = pictureDiagram.Height + e.Delta;
-          l = e.X - (int)((float)(e.X - l) / (float)w * (float)w2);
-          t = e.Y - (int)((float)(e.Y - t) / (float)h * (float)h2);
+          l = e.X - (int)((float)(e.X - l) / w * w2);
+          t = e.Y - (int)((float)(e.Y - t) / h * h2);
           ValidateImagePosition( l, t, w2, h2);
         }
 
@@ -236,7 +236,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             double DrawingHeight = 1200;
             double w = pictureDiagram.Width;
             double h = pictureDiagram.Height;
-            bool DrawingProportions = ((double)(this.Width - 40) / (double)(this.Height - 96)) > (DrawingWidth / DrawingHeight);
+            bool DrawingProportions = ((double)(this.Width - 40) / (this.Height - 96)) > (DrawingWidth / DrawingHeight);
             if ((DrawingProportions && (h2 < (this.Height - 96))) ||
                 (!DrawingProportions && (w2 < (this.Width - 40))))
             {

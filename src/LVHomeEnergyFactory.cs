@@ -17,12 +17,12 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             switch (clssName)
             {
                 case "IInstrument":
-                    obj = (LVHomeEnergy)LVApp.GetApp(typeof(LVHomeEnergy));
+                    obj = LVApp.GetApp(typeof(LVHomeEnergy));
                     break;
                 case "IWindowsFormProxy":
                     {
                         System.Windows.Forms.Form mainForm =
-                            ((LVApp)LVHomeEnergy.GetApp()).MainForm;
+                            LVHomeEnergy.GetApp().MainForm;
                         if (mainForm != null)
                         {
                             obj = new LVHomeEnergyFormProxy(mainForm);

@@ -134,9 +134,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         /// <returns>The settings of the form</returns>
         public override IEmsSerializable GetSettings()
         {
-            // The cast throws InvalidCastException if the application's module is not an
-            // LVHomeEnergyModule.
-            LVHomeEnergyModule homeEnergy = (LVHomeEnergyModule)LVHomeEnergy.GetApp().Module;
+            LVHomeEnergyModule homeEnergy = LVHomeEnergy.GetApp().Module;
             LVHomeEnergySerializable homeEnergySer = new LVHomeEnergySerializable();
 
             // The values come from the form's settings object; the module copies them into a new
@@ -157,7 +155,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         /// <param name="homeEnergyDeserialize">The settings</param>
         public override void SetSettings(IEmsSerializable homeEnergyDeserialize, string daiVersion)
         {
-            LVHomeEnergyModule homeEnergy = (LVHomeEnergyModule)LVHomeEnergy.GetApp().Module;
+            LVHomeEnergyModule homeEnergy = LVHomeEnergy.GetApp().Module;
 
             LVHomeEnergySettings settings = ((LVHomeEnergyModuleForm)mInstrumentMainForm).SettingsHomeEnergy;
             // The cast throws if the workspace holds a different IEmsSerializable type. daiVersion

@@ -335,13 +335,13 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     {
                         // The module sends values scaled by 10; for example a raw 455 shows as
                         // 45.5.
-                        meter1Data[0] = (float)data[1] / 10.0F; // Duty cycle
+                        meter1Data[0] = data[1] / 10.0F; // Duty cycle
                         // Raw values carry an offset of 8000 before the scale of 10, so negative
                         // voltages can be sent; a raw 11800 shows as (11800 - 8000) / 10 = 380.0.
-                        meter2Data[0] = ((float)data[2] - 8000.0F) / 10.0F; // DC Bus Voltage
+                        meter2Data[0] = (data[2] - 8000.0F) / 10.0F; // DC Bus Voltage
                         // The battery voltage uses an offset of 800 and a scale of 10; a raw 1280
                         // shows as 48.0.
-                        meter3Data[0] = ((float)data[3] - 800.0F) / 10.0F; // Battery Voltage
+                        meter3Data[0] = (data[3] - 800.0F) / 10.0F; // Battery Voltage
                         // Any non-zero status word forces the module to Stop, but only when it is
                         // not already stopped, so the setting is not rewritten on every frame.
                         bool running = (StartStopStatus)moduleForm.SettingsHomeEnergy["StartStop"].Value != StartStopStatus.Stop;
@@ -368,9 +368,9 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                 case FunctionType.GridTiedInverter:
                     if ((int)data[0] == (int)FunctionType.GridTiedInverter)
                     {
-                        meter1Data[0] = (float)data[1] / 10.0F; // Output Voltage
-                        meter1Data[1] = (float)data[2] / 10.0F; // Output Frequency
-                        meter2Data[0] = ((float)data[3] - 8000.0F) / 10.0F; // DC Bus Voltage
+                        meter1Data[0] = data[1] / 10.0F; // Output Voltage
+                        meter1Data[1] = data[2] / 10.0F; // Output Frequency
+                        meter2Data[0] = (data[3] - 8000.0F) / 10.0F; // DC Bus Voltage
                         DisplayMeter1();
                         DisplayMeter2();
                     }
@@ -380,8 +380,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     {
                         // Voltage uses offset 800 and scale 10, current offset 800 and scale 100;
                         // raw 1300 and 1300 give 50.0 V and 5.00 A, so the power is 250.0 W.
-                        meter1Data[0] = ((float)data[1] - 800.0F) / 10.0F; // PV Voltage
-                        meter2Data[0] = ((float)data[2] - 800.0F) / 100.0F; // PV Current
+                        meter1Data[0] = (data[1] - 800.0F) / 10.0F; // PV Voltage
+                        meter2Data[0] = (data[2] - 800.0F) / 100.0F; // PV Current
                         meter3Data[0] = (meter1Data[0]  * meter2Data[0]);  // Input Power
                         // The energy is accumulated from what meter4 currently shows, so a reset
                         // of meter4 or a change of its mode also restarts the sum.
@@ -471,14 +471,14 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                 case FunctionType.MPPTHighFrequency:
                     if ((int)data[0] == (int)FunctionType.MPPTHighFrequency)
                     {
-                        meter1Data[0] = ((float)data[1] - 800.0F) / 10.0F; // Input Voltage
-                        meter2Data[0] = ((float)data[2] - 800.0F) / 100.0F; // Input Current
+                        meter1Data[0] = (data[1] - 800.0F) / 10.0F; // Input Voltage
+                        meter2Data[0] = (data[2] - 800.0F) / 100.0F; // Input Current
                         meter3Data[0] = (meter1Data[0]  * meter2Data[0]);  // Input Power
                         // This duty cycle uses no offset, only a scale of 10.
-                        meter4Data[0] = (float)data[3] / 10.0F; // Duty Cycle
+                        meter4Data[0] = data[3] / 10.0F; // Duty Cycle
                         // The DC bus uses the same offset of 8000 and scale of 10 as in the other
                         // modes.
-                        meter5Data[0] = ((float)data[4] - 8000.0F) / 10.0F; // DC Bus Voltage
+                        meter5Data[0] = (data[4] - 8000.0F) / 10.0F; // DC Bus Voltage
                         // data[5] is a fault flag that stops the module and warns once; data[6]
                         // drives the LED on every frame.
                         if (data[5] != 0 && (StartStopStatus)moduleForm.SettingsHomeEnergy["StartStop"].Value != StartStopStatus.Stop)
@@ -553,7 +553,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             // The module form is only known from Load onward; methods that read moduleForm must
             // not run before the panel is loaded.
-            moduleForm = (LVHomeEnergyModuleForm)((LVApp)LVHomeEnergy.GetApp()).MainForm;
+            moduleForm = (LVHomeEnergyModuleForm)LVHomeEnergy.GetApp().MainForm;
             moduleForm.SettingsHomeEnergy["HomeEnergyType"].SettingsChanged += new SettingsHandler(OnSettingsChanged);
             moduleForm.SettingsHomeEnergy["StartStop"].SettingsChanged += new SettingsHandler(OnSettingsChanged);
             moduleForm.SettingsHomeEnergy["MPPTrackerType"].SettingsChanged += new SettingsHandler(OnSettingsChanged);

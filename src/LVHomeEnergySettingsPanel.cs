@@ -158,7 +158,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     {
                         // One wheel notch is 120 units, so 240 gives 2 steps and -120 gives -1;
                         // integer division turns partial deltas below 120 into 0 steps.
-                        delta = (int)(e.Delta / 120);
+                        delta = e.Delta / 120;
                         x = e.X;
                         y = e.Y;
 

@@ -101,7 +101,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             InitializeComponent();
             this.settings = new LVHomeEnergySettings();
 
-            ((Hashtable)LVLanguage.LanguagePropertyProviderHashtable).Add(this, this.languageProvider);
+            LVLanguage.LanguagePropertyProviderHashtable.Add(this, this.languageProvider);
             this.mainMenu.EnableItemEvents();
             // Calls the base implementation directly, not the override in this class, so the
             // settings panel is not built yet.
