@@ -133,9 +133,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         }
         public override void OnTranslate(object paramSender, EventArgs paramEvent)
         {
-            LVHomeEnergySettings settings = ((LVHomeEnergyModuleForm)(
-                LVHomeEnergy.GetApp().MainForm)).
-                SettingsHomeEnergy;
             Type stringsType = typeof(Strings);
             UpdateDiagram();
             LVThreadSafe.SetPropertyFromResKey(buttonShowConnections, stringsType,
@@ -146,9 +143,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         public void ZoomIn()
         {
             int l = pictureDiagram.Left;
-            int w = pictureDiagram.Width;
             int t = pictureDiagram.Top;
-            int h = pictureDiagram.Height;
             int w2 = pictureDiagram.Width + 10;
             int h2 = pictureDiagram.Height + 10;
             ValidateImagePosition(l - 5, t - 5, w2, h2);
@@ -156,9 +151,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         public void ZoomOut()
         {
             int l = pictureDiagram.Left;
-            int w = pictureDiagram.Width;
             int t = pictureDiagram.Top;
-            int h = pictureDiagram.Height;
             int w2 = pictureDiagram.Width - 10;
             int h2 = pictureDiagram.Height - 10;
             ValidateImagePosition(l + 5, t + 5, w2, h2);
@@ -172,8 +165,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         }
         private void OnSettingsChanged(object obj, SettingEventArgs args)
         {
-            LVHomeEnergyModuleForm form = (LVHomeEnergyModuleForm)
-               LVHomeEnergy.GetApp().MainForm;
             UpdateDiagram();
             switch (args.Setting.Name)
             {
@@ -234,8 +225,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             double DrawingWidth = 2162;
             double DrawingHeight = 1200;
-            double w = pictureDiagram.Width;
-            double h = pictureDiagram.Height;
             bool DrawingProportions = ((double)(this.Width - 40) / (this.Height - 96)) > (DrawingWidth / DrawingHeight);
             if ((DrawingProportions && (h2 < (this.Height - 96))) ||
                 (!DrawingProportions && (w2 < (this.Width - 40))))

@@ -12,9 +12,9 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 
         public override object CreateInstance(Type interfaceType, object[] args)
         {
-            string clssName = interfaceType.Name;
+            string className = interfaceType.Name;
             object obj = null;
-            switch (clssName)
+            switch (className)
             {
                 case "IInstrument":
                     obj = LVApp.GetApp(typeof(LVHomeEnergy));

@@ -312,9 +312,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             FunctionType function = (FunctionType)moduleForm.SettingsHomeEnergy["HomeEnergyType"].Value;
             MPPTrackerEnum mppt = (MPPTrackerEnum)moduleForm.SettingsHomeEnergy["MPPTrackerType"].Value;
 
-            LVHomeEnergyModule module = LVHomeEnergy.GetApp().Module;
-            LVHomeEnergyModuleForm form1 = (LVHomeEnergyModuleForm)module.ModuleForm;
-
             // Meter values, LED visibility and message boxes must be touched on the UI thread; a
             // call from another thread is re-issued through Invoke, which blocks the caller until
             // the UI thread has processed it.
@@ -514,7 +511,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             // The knob group boxes are laid out left to right from x = 12, each taking 105 pixels
             // plus 6 of padding, and the controls after them follow the last visible one.
-            FunctionType horiztype = (FunctionType)moduleForm.SettingsHomeEnergy["HomeEnergyType"].Value;
             int x = 12;
             if (firstKnobGrpBox.Visible)
             {
@@ -630,7 +626,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             LVHomeEnergy homeenergy = (LVHomeEnergy)LVApp.GetApp(typeof(LVHomeEnergy));
 
-            FunctionType horiztype = (FunctionType)moduleForm.SettingsHomeEnergy["HomeEnergyType"].Value;
+            FunctionType functionType = (FunctionType)moduleForm.SettingsHomeEnergy["HomeEnergyType"].Value;
             switch (args.Setting.Name)
             {
                 case "HomeEnergyType":
@@ -651,7 +647,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     this.buttonStartStop.Checked = (StartStopStatus)moduleForm.SettingsHomeEnergy["StartStop"].Value == StartStopStatus.Start; //For Change the Checked ON/OFF.
                     // Starting in stand-alone mode clears the LED that a previous status bit may
                     // have latched on.
-                    if (((StartStopStatus)args.Setting.Value == StartStopStatus.Start) && (horiztype == FunctionType.StandAloneInverter))
+                    if (((StartStopStatus)args.Setting.Value == StartStopStatus.Start) && (functionType == FunctionType.StandAloneInverter))
                     {
                         this.pictureBoxLedOff.Visible = true;
                         this.pictureBoxLedOn.Visible = false;

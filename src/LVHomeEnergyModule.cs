@@ -85,7 +85,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 		public void GetSettings(ref LVHomeEnergySerializable homeEnergySerialize, LVHomeEnergySettings settings)
 		{
             // assignation of module settings to Serializable object see LVHomeEnergyHelper class
-            LVHomeEnergyHelper homeHelper = new LVHomeEnergyHelper(ref homeEnergySerialize, settings);
+            new LVHomeEnergyHelper(ref homeEnergySerialize, settings);
 		}
 
 		/// <summary>
@@ -95,7 +95,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         public void SetSettings(LVHomeEnergySerializable homeEnergyDeserialize, LVHomeEnergySettings settings)
 		{
             // assignation of Serializable object to module settings see LVHomeEnergyHelper class
-            LVHomeEnergyHelper homeHelper = new LVHomeEnergyHelper(homeEnergyDeserialize, settings);
+            new LVHomeEnergyHelper(homeEnergyDeserialize, settings);
 		}
 
 		/// <summary>
@@ -144,14 +144,13 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             // The factory comes from the LVHomeEnergy application object, not from the one this
             // module obtained in its constructor.
-            LVHomeEnergy helper = (LVHomeEnergy) LVApp.GetApp(typeof(LVHomeEnergy));
+            LVHomeEnergy app = (LVHomeEnergy) LVApp.GetApp(typeof(LVHomeEnergy));
 
-            LVBasicAcqDataProvider provider = null;
-            IFactory factory = helper.AcqFactory;
+            IFactory factory = app.AcqFactory;
 
             // module9063Index must be set through SetModule9063Index before StartThreads;
             // otherwise the provider is created for index -1.
-            provider = (LVBasicAcqDataProvider) factory.CreateMultiInstance(typeof(LVBasicAcqDataProvider), module9063Index, null);
+            LVBasicAcqDataProvider provider = (LVBasicAcqDataProvider) factory.CreateMultiInstance(typeof(LVBasicAcqDataProvider), module9063Index, null);
             provider.InitDataReception(typeof(LVHomeEnergyData), module9063Index, 1);
 
             return provider;

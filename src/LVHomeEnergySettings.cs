@@ -558,9 +558,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         /// </summary>
         public override void WriteAllSettings()
         {
-            LVModule module = LVHomeEnergy.GetApp().Module;
-            IFactory factory = module.AcqFactory;
-            LVEmsCommon.IEmsDaiController controller = (LVEmsCommon.IEmsDaiController)factory.GetMultiInstanceOf(typeof(LVEmsCommon.IEmsDaiController), this.module9063Index);
             this.WriteSetting("StartStop");
             this.WriteSetting("Q1");
             this.WriteSetting("Q2");
@@ -704,8 +701,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             LVHomeEnergyModule module = LVHomeEnergy.GetApp().Module;
             LVHomeEnergyModuleForm form = (LVHomeEnergyModuleForm)module.ModuleForm;
-            IFactory factory = module.AcqFactory;
-            LVEmsCommon.IEmsDaiController controller = (LVEmsCommon.IEmsDaiController)factory.GetMultiInstanceOf(typeof(LVEmsCommon.IEmsDaiController), this.module9063Index);
 
             // The new value reaches the hardware before any screen update or follow-up change
             // below.
@@ -1067,8 +1062,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             LVHomeEnergyModule module = LVHomeEnergy.GetApp().Module;
             LVHomeEnergyModuleForm form = (LVHomeEnergyModuleForm)module.ModuleForm;
-            IFactory factory = module.AcqFactory;
-            LVEmsCommon.IEmsDaiController controller = (LVEmsCommon.IEmsDaiController)factory.GetMultiInstanceOf(typeof(LVEmsCommon.IEmsDaiController), this.module9063Index);
 
             base["ActiveCurrentCommand"].Visible = false;
             base["ReactiveCurrentCommand"].Visible = false;

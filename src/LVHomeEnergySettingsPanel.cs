@@ -143,7 +143,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             int delta = 0;
             int x = 0;
             int y = 0;
-            bool logarithmic = false; ;
+            bool logarithmic = false;
 
             if ((!IsDisposed) && (this.propertyGrid.SelectedObject != null))
             {

@@ -143,9 +143,9 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             base.OnTranslate(sender, e);
 
-            Type returnType = typeof(RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings);
+            Type resourceType = typeof(RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings);
 
-            LVThreadSafe.SetPropertyFromResKey(this, returnType, "LKEY_120", "Text", null);
+            LVThreadSafe.SetPropertyFromResKey(this, resourceType, "LKEY_120", "Text", null);
             this.settings.UpdateHelp();
         }
 
@@ -214,7 +214,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         /// </summary>
         public void GetTableSetting(ref string instrument, ref string instrumentName, ref ArrayList setting)
         {
-            LVRecordSetting record = new LVRecordSetting();
+            LVRecordSetting record;
             setting.Clear();
             instrument = LVHomeEnergy.GetApp().GetType().Name;
             instrumentName = Strings.LKEY_120;
@@ -341,8 +341,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         /// </summary>
         public void GetTableData(ref ArrayList data)
         {
-            string instrument = LVHomeEnergy.GetApp().GetType().Name;
-            LVRecordData record = new LVRecordData();
             data.Clear();
             Meter meter;
             string precision;
@@ -697,7 +695,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         private void AddRecord(ref ArrayList data, string text, string obj)
         {
             string instrument = LVHomeEnergy.GetApp().GetType().Name;
-            LVRecordData record = new LVRecordData();
 
             float val;
             try
@@ -709,7 +706,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                 val = 0;
             }
 
-            record = new LVRecordData(instrument, text, val);
+            LVRecordData record = new LVRecordData(instrument, text, val);
 
             data.Add(record);
         }
