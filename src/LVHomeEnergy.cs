@@ -180,7 +180,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             LVHomeEnergyModule module;
             if (args.Length < 3)
             {
-                module = new LVHomeEnergyModule(new IntPtr(0), new LVHomeEnergySettings(),
+                module = new LVHomeEnergyModule(IntPtr.Zero, new LVHomeEnergySettings(),
                     9225);
                 module.Initialize();
                 home = new LVHomeEnergy(module,

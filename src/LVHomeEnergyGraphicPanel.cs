@@ -392,7 +392,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                         this.lastTime = currentTime; // Keep value for next loop
                         // There are 10,000,000 ticks per second; for example 250 W over 5,000,000
                         // ticks (0.5 s) adds 125 W*s, or about 0.0347 W*h.
-                        diffTime = diffTime/10000000; //Convert to time in seconds
+                        diffTime = diffTime/TimeSpan.TicksPerSecond; //Convert to time in seconds
                         power = power * diffTime; //Energy in Watt*s
                         energy += power/3600; //Energy in Watt*h
                         meter4Data[0] = (float)energy; // Energy (Accumulate value)
@@ -421,7 +421,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                                 {
                                     currentTime = DateTime.Now.Ticks;
                                     diffTime = currentTime - this.lastTimeForVoltage;
-                                    diffTime  = diffTime / 10000000;
+                                    diffTime  = diffTime / TimeSpan.TicksPerSecond;
                                     if (diffTime > 5)
                                     {
                                         // Clearing the flag means that, if the module is started

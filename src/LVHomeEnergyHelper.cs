@@ -167,10 +167,10 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     settings["Q6"].Value =
                         (LVDacEms.LVEmsCommon.LVEmsHomeEnergy.QState)homeEnergyDeserialize.Q6;
 
-                    // StartStop is always reset to the zero member instead of the saved value, so
-                    // a restored session never begins in the state it was saved in.
+                    // StartStop is always reset to Stop instead of the saved value, so
+                    // a restored session never begins running.
                     settings["StartStop"].Value = 
-                        (RaltaLia.Settings.StartStopStatus)0;
+                        RaltaLia.Settings.StartStopStatus.Stop;
 
                 }
             }
@@ -254,7 +254,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             homeEnergySerialize.Q6 =
                 (int)settings["Q6"].Value;
 
-            // StartStop is saved but the restore path ignores it and writes zero.
+            // StartStop is saved but the restore path ignores it and writes Stop.
             homeEnergySerialize.StartStop =
                 (int)settings["StartStop"].Value;
 

@@ -102,7 +102,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             this.rangeTimer.Interval = 1000.0;
         }
 
-        [ReadOnly(false), Browsable(true), DefaultValue(0f), TypeConverter(typeof(FloatTypeConverter)), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 4, "FctInverterCurrentControl", "FFCoeffCosCommand", null), Step(0.1f, 0.01f), Localizable(true), Validation(typeof(float), -150f, 150f, "0.00")]
+        [ReadOnly(false), Browsable(true), DefaultValue(0f), TypeConverter(typeof(FloatTypeConverter)), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", InverterCurrentControlOrder, "FctInverterCurrentControl", "FFCoeffCosCommand", null), Step(0.1f, 0.01f), Localizable(true), Validation(typeof(float), -150f, 150f, "0.00")]
         public float FFCoeffCosCommand
         {
             get
@@ -115,7 +115,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Step(0.1f, 0.01f), Browsable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 4, "FctInverterCurrentControl", "FFCoeffSinCommand", null), Localizable(true), Validation(typeof(float), -150f, 150f, "0.00"), TypeConverter(typeof(FloatTypeConverter)), DefaultValue(0f), ReadOnly(false)]
+        [Step(0.1f, 0.01f), Browsable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", InverterCurrentControlOrder, "FctInverterCurrentControl", "FFCoeffSinCommand", null), Localizable(true), Validation(typeof(float), -150f, 150f, "0.00"), TypeConverter(typeof(FloatTypeConverter)), DefaultValue(0f), ReadOnly(false)]
         public float FFCoeffSinCommand
         {
             get
@@ -128,7 +128,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [TypeConverter(typeof(IntTypeConverter)), ReadOnly(false), DefaultValue(85), Step(1, 1), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 5, "FctPWMInverter", "PeakOutputVoltage", null), Validation(typeof(int), 0x32, 0x5f, "0"), Browsable(true), Localizable(true)]
+        [TypeConverter(typeof(IntTypeConverter)), ReadOnly(false), DefaultValue(85), Step(1, 1), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", PWMInverterOrder, "FctPWMInverter", "PeakOutputVoltage", null), Validation(typeof(int), 50, 95, "0"), Browsable(true), Localizable(true)]
         public int PeakOutputVoltage
         {
             get
@@ -141,7 +141,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Validation(typeof(float), 100f, 400f, "0.0"), DefaultValue(200f), Localizable(true), Browsable(true), ReadOnly(false), TypeConverter(typeof(FloatTypeConverter)), Step(5f, 5f), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 3, "FctDCBusVoltageControl", "DCBusVoltageCmd", null)]
+        [Validation(typeof(float), 100f, 400f, "0.0"), DefaultValue(200f), Localizable(true), Browsable(true), ReadOnly(false), TypeConverter(typeof(FloatTypeConverter)), Step(5f, 5f), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", DCBusVoltageControlOrder, "FctDCBusVoltageControl", "DCBusVoltageCmd", null)]
         public float DCBusVoltageCmd
         {
             get
@@ -154,7 +154,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Browsable(true), DefaultValue(2f), ReadOnly(false), Validation(typeof(float), 0.1f, 100f, "0.0"), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 3, "FctDCBusVoltageControl", "DCVoltageKp", null), Step(1f, 0.1f), TypeConverter(typeof(FloatTypeConverter)), Localizable(true)]
+        [Browsable(true), DefaultValue(2f), ReadOnly(false), Validation(typeof(float), 0.1f, 100f, "0.0"), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", DCBusVoltageControlOrder, "FctDCBusVoltageControl", "DCVoltageKp", null), Step(1f, 0.1f), TypeConverter(typeof(FloatTypeConverter)), Localizable(true)]
         public float DCVoltageKp
         {
             get
@@ -167,7 +167,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [TypeConverter(typeof(FloatTypeConverter)), DefaultValue(20f), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 3, "FctDCBusVoltageControl", "DCVoltageKi", null), Step(10f, 1f), ReadOnly(false), Browsable(true), Localizable(true), Validation(typeof(float), 0f, 20000f, "0")]
+        [TypeConverter(typeof(FloatTypeConverter)), DefaultValue(20f), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", DCBusVoltageControlOrder, "FctDCBusVoltageControl", "DCVoltageKi", null), Step(10f, 1f), ReadOnly(false), Browsable(true), Localizable(true), Validation(typeof(float), 0f, 20000f, "0")]
         public float DCVoltageKi
         {
             get
@@ -180,7 +180,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Browsable(true), Localizable(true), DefaultValue(6f), Validation(typeof(float), 0.1f, 100f, "0.0"), TypeConverter(typeof(FloatTypeConverter)), ReadOnly(false), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 4, "FctInverterCurrentControl", "Kp", null), Step(1f, 0.1f)]
+        [Browsable(true), Localizable(true), DefaultValue(6f), Validation(typeof(float), 0.1f, 100f, "0.0"), TypeConverter(typeof(FloatTypeConverter)), ReadOnly(false), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", InverterCurrentControlOrder, "FctInverterCurrentControl", "Kp", null), Step(1f, 0.1f)]
         public float Kp
         {
             get
@@ -193,7 +193,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [DefaultValue(250f), Browsable(true), TypeConverter(typeof(FloatTypeConverter)), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 4, "FctInverterCurrentControl", "Ki", null), Step(10f, 1f), Validation(typeof(float), 0f, 20000f, "0"), ReadOnly(false), Localizable(true)]
+        [DefaultValue(250f), Browsable(true), TypeConverter(typeof(FloatTypeConverter)), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", InverterCurrentControlOrder, "FctInverterCurrentControl", "Ki", null), Step(10f, 1f), Validation(typeof(float), 0f, 20000f, "0"), ReadOnly(false), Localizable(true)]
         public float Ki
         {
             get
@@ -206,7 +206,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [ReadOnly(false), Validation(typeof(float), -2f, 2f, "0.00"), TypeConverter(typeof(FloatTypeConverter)), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 4, "FctInverterCurrentControl", "ActiveCurrentCommand", null), Step(0.1f, 0.01f), DefaultValue(1f), Localizable(true), Browsable(true)]
+        [ReadOnly(false), Validation(typeof(float), -2f, 2f, "0.00"), TypeConverter(typeof(FloatTypeConverter)), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", InverterCurrentControlOrder, "FctInverterCurrentControl", "ActiveCurrentCommand", null), Step(0.1f, 0.01f), DefaultValue(1f), Localizable(true), Browsable(true)]
         public float ActiveCurrentCommand
         {
             get
@@ -219,7 +219,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Localizable(true), DefaultValue(0f), ReadOnly(false), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 4, "FctInverterCurrentControl", "ReactiveCurrentCommand", null), Browsable(true), TypeConverter(typeof(FloatTypeConverter)), Step(0.1f, 0.01f), Validation(typeof(float), -2f, 2f, "0.00")]
+        [Localizable(true), DefaultValue(0f), ReadOnly(false), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", InverterCurrentControlOrder, "FctInverterCurrentControl", "ReactiveCurrentCommand", null), Browsable(true), TypeConverter(typeof(FloatTypeConverter)), Step(0.1f, 0.01f), Validation(typeof(float), -2f, 2f, "0.00")]
         public float ReactiveCurrentCommand
         {
             get
@@ -232,7 +232,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 7, "LKEY_125", "OutputPowerLimit", null), DefaultValue(250f), Browsable(true), TypeConverter(typeof(FloatTypeConverter)), Validation(typeof(float), 50f, 250f, "0"), Step(10f, 1f), ReadOnly(false), Localizable(true)]
+        [Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", FunctionSettingsOrder, "LKEY_125", "OutputPowerLimit", null), DefaultValue(250f), Browsable(true), TypeConverter(typeof(FloatTypeConverter)), Validation(typeof(float), 50f, 250f, "0"), Step(10f, 1f), ReadOnly(false), Localizable(true)]
         public float OutputPowerLimit
         {
             get
@@ -245,7 +245,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [TypeConverter(typeof(EnumerationConverter)), Localizable(true), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.MPPTrackerEnum.PowerConstant), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 6, "FctMPPTracker", "MPPTrackerType", null), ReadOnly(false), Browsable(true)]
+        [TypeConverter(typeof(EnumerationConverter)), Localizable(true), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.MPPTrackerEnum.PowerConstant), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", MPPTrakerOrder, "FctMPPTracker", "MPPTrackerType", null), ReadOnly(false), Browsable(true)]
         public LVEmsCommon.LVEmsHomeEnergy.MPPTrackerEnum MPPTrackerType
         {
             get
@@ -258,7 +258,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [ReadOnly(false), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 5, "FctPWMInverter", "OutputFrequency", null), TypeConverter(typeof(EnumerationConverter)), Browsable(true), DefaultValue(OutputFrequencyEnum.Freq60), Localizable(true)]
+        [ReadOnly(false), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", PWMInverterOrder, "FctPWMInverter", "OutputFrequency", null), TypeConverter(typeof(EnumerationConverter)), Browsable(true), DefaultValue(OutputFrequencyEnum.Freq60), Localizable(true)]
         public OutputFrequencyEnum OutputFrequency
         {
             get
@@ -271,7 +271,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [ReadOnly(false), Localizable(true), TypeConverter(typeof(FloatTypeConverter)), Validation(typeof(float), 35f, 55f, "0.0"), DefaultValue(44f), Step(1f, 1f), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 7, "LKEY_125", "BatteryMinimumVoltage", null), Browsable(true)]
+        [ReadOnly(false), Localizable(true), TypeConverter(typeof(FloatTypeConverter)), Validation(typeof(float), 35f, 55f, "0.0"), DefaultValue(44f), Step(1f, 1f), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", FunctionSettingsOrder, "LKEY_125", "BatteryMinimumVoltage", null), Browsable(true)]
         public float BatteryMinimumVoltage
         {
             get
@@ -284,7 +284,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Browsable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 8, "LKEY_124", "LKEY_123", null), TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.FunctionType.StandAloneInverter), Localizable(true), ReadOnly(false)]
+        [Browsable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", FunctionSelectionOrder, "LKEY_124", "LKEY_123", null), TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.FunctionType.StandAloneInverter), Localizable(true), ReadOnly(false)]
         public LVEmsCommon.LVEmsHomeEnergy.FunctionType HomeEnergyType
         {
             get
@@ -297,7 +297,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 7, "LKEY_125", "SettingQ1", null), Browsable(true), ReadOnly(false), TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true)]
+        [Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", FunctionSettingsOrder, "LKEY_125", "SettingQ1", null), Browsable(true), ReadOnly(false), TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true)]
         public LVEmsCommon.LVEmsHomeEnergy.QState Q1
         {
             get
@@ -310,7 +310,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 7, "LKEY_125", "SettingQ2", null), Browsable(true), ReadOnly(false), TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true)]
+        [Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", FunctionSettingsOrder, "LKEY_125", "SettingQ2", null), Browsable(true), ReadOnly(false), TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true)]
         public LVEmsCommon.LVEmsHomeEnergy.QState Q2
         {
             get
@@ -323,7 +323,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 7, "LKEY_125", "SettingQ3", null), Browsable(true), ReadOnly(false), Localizable(true)]
+        [TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", FunctionSettingsOrder, "LKEY_125", "SettingQ3", null), Browsable(true), ReadOnly(false), Localizable(true)]
         public LVEmsCommon.LVEmsHomeEnergy.QState Q3
         {
             get
@@ -336,7 +336,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [ReadOnly(false), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true), Browsable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 2, "FctBoostChopper", "SettingQ4", null), TypeConverter(typeof(EnumerationConverter))]
+        [ReadOnly(false), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true), Browsable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", BoostChopperOrder, "FctBoostChopper", "SettingQ4", null), TypeConverter(typeof(EnumerationConverter))]
         public LVEmsCommon.LVEmsHomeEnergy.QState Q4
         {
             get
@@ -349,7 +349,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 7, "LKEY_125", "SettingQ5", null), Browsable(true), ReadOnly(false), TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true)]
+        [Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", FunctionSettingsOrder, "LKEY_125", "SettingQ5", null), Browsable(true), ReadOnly(false), TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Localizable(true)]
         public LVEmsCommon.LVEmsHomeEnergy.QState Q5
         {
             get
@@ -362,7 +362,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 7, "LKEY_125", "SettingQ6", null), Browsable(true), ReadOnly(false), Localizable(true)]
+        [TypeConverter(typeof(EnumerationConverter)), DefaultValue(LVEmsCommon.LVEmsHomeEnergy.QState.Off), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", FunctionSettingsOrder, "LKEY_125", "SettingQ6", null), Browsable(true), ReadOnly(false), Localizable(true)]
         public LVEmsCommon.LVEmsHomeEnergy.QState Q6
         {
             get
@@ -375,7 +375,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             }
         }
 
-        [TypeConverter(typeof(EnumerationConverter)), Browsable(true), ReadOnly(false), DefaultValue(StartStopStatus.Stop), Localizable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", 7, "LKEY_125", "LKEY_129", null)]
+        [TypeConverter(typeof(EnumerationConverter)), Browsable(true), ReadOnly(false), DefaultValue(StartStopStatus.Stop), Localizable(true), Translation("RaltaLia.Instruments.LVHomeEnergy.Resources.Translation.Strings", FunctionSettingsOrder, "LKEY_125", "LKEY_129", null)]
         public StartStopStatus StartStop
         {
             get

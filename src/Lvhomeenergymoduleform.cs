@@ -204,7 +204,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         /// </summary>
         public void releaseParent()
         {
-            RaltaLia.Win32.SetWindowLong(this.Handle, RaltaLia.Win32.GWW_HWNDPARENT, new IntPtr(0));
+            RaltaLia.Win32.SetWindowLong(this.Handle, RaltaLia.Win32.GWW_HWNDPARENT, IntPtr.Zero);
         }
 
         /// <summary>
