@@ -168,8 +168,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
 				LVHomeEnergySerializable serializable = new LVHomeEnergySerializable();
 				module.GetSettings(ref serializable, settings);
 				this.SavingState(new LVSavedStateEventArgs(serializable, serializable.GetType()));
-				}
-			}
+            }
+        }
 
 		[STAThread]
         static void Main(string[] args)

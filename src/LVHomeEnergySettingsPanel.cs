@@ -189,6 +189,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             // Puts the splitter 200 pixels in, leaving the rest of the 317-pixel grid for values.
             this.propertyGrid.SetSpitterTo(200);
         }
+        #endregion
     }
 }
-#endregion

@@ -9,7 +9,7 @@ using Xunit;
 namespace RaltaLia.Instruments.LVHomeEnergy.Tests
 {
     /// <summary>
-    /// Jobs 6 to 8: the module stand-in's frames through LVAcqClient, UpdateData, GetAllChannels and
+    /// The module stand-in's frames through LVAcqClient, UpdateData, GetAllChannels and
     /// SetMeterData to the meters; the knobs; refresh and continuous refresh.
     /// </summary>
     [Collection("app")]

@@ -15,7 +15,7 @@ using Xunit;
 namespace RaltaLia.Instruments.LVHomeEnergy.Tests
 {
     /// <summary>
-    /// Jobs 13 to 16: the manager's calls through the form proxy, from the manager's side of the
+    /// The manager's calls through the form proxy, from the manager's side of the
     /// process border, and the close of a started instrument with its events.
     /// </summary>
     [Collection("app")]

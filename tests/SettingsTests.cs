@@ -10,7 +10,7 @@ using Xunit;
 namespace RaltaLia.Instruments.LVHomeEnergy.Tests
 {
     /// <summary>
-    /// Jobs 2 to 5: the function, the settings, the switch interlock, start and stop, through the
+    /// The function, the settings, the switch interlock, start and stop, through the
     /// settings grid's view of the settings.
     /// </summary>
     [Collection("app")]

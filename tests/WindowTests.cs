@@ -11,7 +11,7 @@ using Xunit;
 namespace RaltaLia.Instruments.LVHomeEnergy.Tests
 {
     /// <summary>
-    /// Jobs 9 to 12: the input-range check, the diagram and the connections window, the menus and
+    /// The input-range check, the diagram and the connections window, the menus and
     /// the language.
     /// </summary>
     [Collection("app")]
