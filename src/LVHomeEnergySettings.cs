@@ -441,7 +441,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                     // The enum values equal the frequency in hertz, so a cast through int gives
                     // the number sent. Example: Freq50 becomes 50 and then 50f. Renumbering the
                     // enum would change the frequency sent to the hardware.
-                    controller.SetHomeEnergyOutputFrequency((float)(int)(OutputFrequencyEnum)base["OutputFrequency"].Value);
+                    controller.SetHomeEnergyOutputFrequency((int)(OutputFrequencyEnum)base["OutputFrequency"].Value);
                     break;
                 case "BatteryMinimumVoltage":
                     controller.SetHomeEnergyBatteryMinimumVoltage((float)base["BatteryMinimumVoltage"].Value);

@@ -491,8 +491,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
                 this.Invoke(new SetACNetworkThreadSafe(SetACNetwork), new object[] { network });
                 return;
             }
-            LVHomeEnergySettings settings = ((LVHomeEnergyModuleForm)LVHomeEnergy.GetApp().MainForm).SettingsHomeEnergy;
-            settings.SetACNetwork(network);
+            this.settings.SetACNetwork(network);
             this.diagramPanel.SetACNetwork(network);
             this.connectionsForm.SetACNetwork(network);
 
@@ -506,8 +505,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         /// </summary>
         public void SetModule9063Index(int index)
         {
-            LVHomeEnergySettings settings = ((LVHomeEnergyModuleForm)LVHomeEnergy.GetApp().MainForm).SettingsHomeEnergy;
-
             LVModule module = LVHomeEnergy.GetApp().Module;
             IFactory factory = module.AcqFactory;
             this.moduleEms = (IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), index);
@@ -517,7 +514,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             this.toolStripStatusLabelConnectState.Text = Strings.StateConnected;
             this.toolStripStatusLabelConnectState.ForeColor = Color.Black;
 
-            settings.SetModule9063Index(this.module9063Index);
+            this.settings.SetModule9063Index(this.module9063Index);
         }
 
         /// <summary>
@@ -718,7 +715,6 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         /// </summary>
         private void OnClosing(object sender, CancelEventArgs e)
         {
-            LVHomeEnergySettings settings = ((LVHomeEnergyModuleForm)LVHomeEnergy.GetApp().MainForm).SettingsHomeEnergy;
             LVModule module = LVHomeEnergy.GetApp().Module;
             IFactory factory = module.AcqFactory;
             this.moduleEms = (IEmsDaiController)factory.GetMultiInstanceOf(typeof(IEmsDaiController), this.module9063Index);
@@ -727,8 +723,8 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             RaltaLia.Win32.SetActiveWindow(ptParent.ToInt32());
             RaltaLia.Win32.SetFocus(LVHomeEnergy.GetApp().GetWndParent().ToInt32());
 
-            settings["StartStop"].Value = StartStopStatus.Stop;
-            settings.WriteAllSettings();
+            this.settings["StartStop"].Value = StartStopStatus.Stop;
+            this.settings.WriteAllSettings();
 
             this.moduleEms.CloseHomeEnergy(); //To manage the connectState of the module when it's closed
         }
