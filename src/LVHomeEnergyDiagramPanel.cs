@@ -169,9 +169,9 @@ namespace RaltaLia.Instruments.LVHomeEnergy
             switch (args.Setting.Name)
             {
                 case "HomeEnergyType":
-                    pictureDiagram.Height = this.Height - 96;
+                    pictureDiagram.Height = this.Height - MARGIN_TOP - MARGIN_BOTTOM;
                     pictureDiagram.Top = MARGIN_TOP;
-                    pictureDiagram.Width = this.Width - 40;
+                    pictureDiagram.Width = this.Width - MARGIN_LEFT - MARGIN_RIGHT;
                     pictureDiagram.Left = MARGIN_LEFT;
                     break;
             }
@@ -225,13 +225,13 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         {
             double DrawingWidth = 2162;
             double DrawingHeight = 1200;
-            bool DrawingProportions = ((double)(this.Width - 40) / (this.Height - 96)) > (DrawingWidth / DrawingHeight);
-            if ((DrawingProportions && (h2 < (this.Height - 96))) ||
-                (!DrawingProportions && (w2 < (this.Width - 40))))
+            bool DrawingProportions = ((double)(this.Width - MARGIN_LEFT - MARGIN_RIGHT) / (this.Height - MARGIN_TOP - MARGIN_BOTTOM)) > (DrawingWidth / DrawingHeight);
+            if ((DrawingProportions && (h2 < (this.Height - MARGIN_TOP - MARGIN_BOTTOM))) ||
+                (!DrawingProportions && (w2 < (this.Width - MARGIN_LEFT - MARGIN_RIGHT))))
             {
-                pictureDiagram.Height = this.Height - 96;
+                pictureDiagram.Height = this.Height - MARGIN_TOP - MARGIN_BOTTOM;
                 pictureDiagram.Top = MARGIN_TOP;
-                pictureDiagram.Width = this.Width - 40;
+                pictureDiagram.Width = this.Width - MARGIN_LEFT - MARGIN_RIGHT;
                 pictureDiagram.Left = MARGIN_LEFT;
             }
             else
