@@ -24,14 +24,14 @@ namespace RaltaLia.Instruments.LVHomeEnergy
         /// is looked up only when both resource name and key are non-empty, otherwise the designer
         /// text stays.
         /// </summary>
-        public LVHomeEnergySettingsPanel(System.Reflection.Assembly assmbly, string ressources, string key) : this()
+        public LVHomeEnergySettingsPanel(System.Reflection.Assembly assembly, string resources, string key) : this()
         {
-            strRes = ressources;
+            strRes = resources;
             strKey = key;
 
             if ((strRes != "") && (strKey != ""))
             {
-                Text = RaltaLia.Settings.Setting.GetText(assmbly, strRes, strKey);
+                Text = RaltaLia.Settings.Setting.GetText(assembly, strRes, strKey);
             }
         }
 

@@ -17,7 +17,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Resources.Translation
         /// Evaluated once at type load; GetEntryAssembly returns null when no managed entry
         /// assembly exists, and this initializer would then fail.
         /// </summary>
-        static string entryAssemblyName = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location)+"\\";
+        static string entryAssemblyDirectory = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location)+"\\";
 
         // Determine the current UI culture used      
         internal static string Culture
@@ -34,7 +34,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Resources.Translation
         {
             // The res field already starts with a backslash, so a French culture gives "<exe
             // dir>\fr\LVHomeEnergy.ExternalRes.dll".
-            get { return entryAssemblyName+Culture + res; }
+            get { return entryAssemblyDirectory+Culture + res; }
         }
         /// <summary>
         /// Loads the specified resource assembly. If it does not exist, loads the english version.
@@ -56,7 +56,7 @@ namespace RaltaLia.Instruments.LVHomeEnergy.Resources.Translation
                 catch (System.IO.FileNotFoundException exc)
                 {
                     // If selected language not found, load english version
-                    Assembly result = System.Reflection.Assembly.LoadFrom(entryAssemblyName + "en\\" + res);
+                    Assembly result = System.Reflection.Assembly.LoadFrom(entryAssemblyDirectory + "en\\" + res);
                     // Display a warning
                     System.Diagnostics.Trace.WriteLine("LVHomeEnergyImageRes: " + exc.ToString());
                     // If the English assembly is also missing, the fallback LoadFrom throws out of
